@@ -1,0 +1,17 @@
+namespace Dorrano.ApiResponceClasses
+{
+    class GetITemCountResponce
+    {
+        public string message { get; set; }
+        public string status { get; set; }
+        public DataItem data { get; set; }
+    }
+    /// <summary>
+    /// count arrives as a string, so callers must parse it before doing arithmetic.
+    /// </summary>
+    public class DataItem
+    {
+        public string count { get; set; }
+    }
+    
+}

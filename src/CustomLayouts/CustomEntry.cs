@@ -1,0 +1,22 @@
+using Xamarin.Forms;
+
+namespace Dorrano.CustomLayouts
+{
+    class CustomEntry : Entry
+    {
+        public static readonly BindableProperty CheckedProperty =
+           BindableProperty.Create (propertyName: "fromwhere", 
+               returnType: typeof (string), 
+               declaringType: typeof (CustomEntry), 
+               defaultValue: default (string),
+               defaultBindingMode: BindingMode.TwoWay);
+
+        public string fromwhere {
+
+            get { return (string) GetValue (CheckedProperty); }
+            set { SetValue (CheckedProperty, value); }
+
+        }
+
+           }
+}

@@ -1,0 +1,50 @@
+namespace Dorrano.Dialogs
+{
+    using global::System;
+    using global::System.IO;
+    using global::System.Collections.Generic;
+    using global::System.Text;
+    using global::System.Threading.Tasks;
+    using global::Xamarin.Forms.Xaml;
+    using global::Xamarin.Forms;
+    using global::Android.Widget;
+    using global::Rg.Plugins.Popup.Animations;
+    using global::Rg.Plugins.Popup.Enums;
+    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class ShowAlertDialog : global::Rg.Plugins.Popup.Pages.PopupPage
+    {
+        public ShowAlertDialog (string message,Action okfunc, Action cancelfunc)
+		{			
+			InitializeComponent ();
+
+            //iPad fix
+            if(Device.RuntimePlatform == "iOS")
+            {
+                var myclient = DependencyService.Get<Interfaces.IosDisplayDetails>();
+                var layout = myclient.displayDetails();
+                if (layout.Equals("ipad"))
+                {
+                    // Widens the side margins from the 40 set in XAML to 150 on iPad so the box
+                    // isn't stretched across the screen.
+                    this.main_frame.Margin = new Thickness(150,20,150,20);
+                }
+            }            
+
+            this.message_label.Text = message;
+            this.ok_button.Clicked += (e,i) => {
+                okfunc();
+                // Runs after the OK action and closes every open popup, not just this one; the
+                // task is not awaited.
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
+            };
+
+            this.cancel_button.Clicked += (e, i) => {
+                // A supplied cancel action replaces the close, so the popup stays open unless that
+                // action closes it itself.
+                if (cancelfunc != null) { cancelfunc(); return; }
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
+            };        
+			
+		}
+    }
+}

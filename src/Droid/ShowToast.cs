@@ -1,0 +1,43 @@
+using Android.App;
+using Android.Content;
+using Android.Content.Res;
+using Android.Graphics;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Dorrano.Droid;
+using Dorrano.Interfaces;
+using Xamarin.Forms;
+
+namespace Dorrano.Droid
+{
+    /// <summary>
+    /// Android side of InterfaceToast: HTML-to-text, text-to-HTML escaping and short toast
+    /// messages.
+    /// </summary>
+    class ShowToast :InterfaceToast
+    {
+        public string gettextfromhtml(string text)
+        {
+            // FromHtml turns markup into styled text, and ToString then drops the styling, leaving
+            // only plain text.
+            var plainText = Android.Text.Html.FromHtml(text).ToString();
+            return plainText;
+        }
+
+
+        public string gethtmlfromstring(string text)
+        {
+            // Escapes rather than formats: "a<b" becomes "a&lt;b".
+            string encodedString = System.Net.WebUtility.HtmlEncode(text);
+            return encodedString;
+        }
+
+        public void ShowMessage(string message)
+        {
+            // Uses the application context, so no activity is needed to show the toast.
+            Android.Widget.Toast.MakeText(Android.App.Application.Context, message, ToastLength.Short).Show();
+        }
+    }
+}

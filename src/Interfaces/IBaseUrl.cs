@@ -1,0 +1,11 @@
+namespace Dorrano.Interfaces
+{
+   public interface IBaseUrl
+
+    {
+        /// <summary>
+        /// Returns the platform-supplied base URL.
+        /// </summary>
+        string Get();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Dorrano.Interfaces
+{
+    interface IosDisplayDetails
+    {
+        /// <summary>
+        /// Returns display details as one string.
+        /// </summary>
+        string displayDetails();
+    }
+}
