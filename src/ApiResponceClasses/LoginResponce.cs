@@ -32,6 +32,7 @@ namespace Dorrano.ApiResponceClasses
         public string email { get; set; }
         public string showstudies { get; set; }
         public int refSpeciality { get; set; }
+        public int AgreementFlage { get; set; }
     }
 
     /// <summary>
@@ -44,6 +45,8 @@ namespace Dorrano.ApiResponceClasses
         public string UPLOADED_IMAGES_URL { get; set; }
         public string PROFILE_PHOTOS_URL { get; set; }
         public string REPORT_FILES_URL { get; set; }
+        public string AboutURL { get; set; }
+        public string TermsConditionsURL { get; set; }
     }
 
 }

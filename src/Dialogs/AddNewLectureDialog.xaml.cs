@@ -168,7 +168,7 @@ namespace Dorrano.Dialogs
 
        
 
-        async void Addupdatelecture_clicked(object sender, ItemTappedEventArgs e)
+        async void Addupdatelecture_clicked(object sender, EventArgs e)
         {
             string title = "";
             string notes = "";

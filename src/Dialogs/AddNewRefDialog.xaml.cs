@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Android.App;
 using Dorrano.ApiResponceClasses;
 using Dorrano.Data.SharedPrefrencePackage;
 using Dorrano.Interfaces;

@@ -7,7 +7,6 @@ namespace Dorrano.Dialogs
     using global::System.Threading.Tasks;
     using global::Xamarin.Forms.Xaml;
     using global::Xamarin.Forms;
-    using global::Android.Widget;
     using global::Rg.Plugins.Popup.Animations;
     using global::Rg.Plugins.Popup.Enums;
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]

@@ -11,9 +11,6 @@ using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Animations.Base;
 using Plugin.FilePicker.Abstractions;
 using Dorrano.Interfaces;
-using Android.Graphics;
-using Android.OS;
-using Android.Provider;
 
 namespace Dorrano.Dialogs
 {

@@ -1,9 +1,6 @@
 using System.Reflection;
-using Android.Content.Res;
-using Android.Graphics;
 using Android.Views;
 using Dorrano.Droid;
-using Dorrano.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.AppCompat;
 

@@ -1,10 +1,3 @@
-using Android.App;
-using Android.Content;
-using Android.Content.Res;
-using Android.Graphics;
-using Android.OS;
-using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 using Dorrano.Droid;
 using Dorrano.Interfaces;

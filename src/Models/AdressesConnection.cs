@@ -1,4 +1,3 @@
-using Dicom.Media;
 using SQLite;
 
 namespace Dorrano.Models

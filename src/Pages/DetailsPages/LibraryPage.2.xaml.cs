@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 using Dorrano.ApiResponceClasses;
 using Dorrano.CustomLayouts;
 using Dorrano.Models;
-using Dorrano.DorranoResorces;
 
 namespace Dorrano.Pages.DetailsPages
 {

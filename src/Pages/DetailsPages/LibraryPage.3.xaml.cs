@@ -5,6 +5,16 @@ namespace Dorrano.Pages.DetailsPages
 {
     public partial class LibraryPage : ContentPage
     {
+        Image close_search_layout, pathology_arrow, modality_arrow;
+        CustomEntry pathology_textsearch, modality_textsearch, keyword_entry, acrcode_entry, age_entry;
+        StackLayout selected_pathology_layout, searchpathology_result_layout, selected_modality_layout, searchmodality_result_layout, text_back, result_scroll;
+        ScrollView scroll_pathology_layout, scroll_modalitiy_layout, search_scroll;
+        Picker published_picker, date_added_picker, folders_picker, rating_picker, sex_picker, age_picker, hestology_picker;
+        Checkbox diagnoses_checkbox, Report_checkbox, DDx_checkbox, Pediatric_checkbox;
+        Frame age_stacklayout, view_search_layout;
+        Label no_result_found;
+        ListView result_search_list;
+
         /// <summary>
         /// Builds the page in code: filter form scrolls above a results area, which starts hidden;
         /// all three search buttons share one handler.

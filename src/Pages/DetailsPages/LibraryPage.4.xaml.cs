@@ -2,7 +2,9 @@ using Xamarin.Forms;
 
 namespace Dorrano.Pages.DetailsPages {
 	public partial class LibraryPage : global::Xamarin.Forms.ContentPage {
-		private sealed partial class bw {
+		private sealed partial class ResultTemplate {
+			internal LibraryPage root;
+
 			/// <summary>
 			/// Builds one library card per item; the returned ViewCell gets the list row's item as
 			/// binding context, so every path bound below must exist on that item.

@@ -75,9 +75,9 @@ namespace Dorrano.Pages.DetailsPages
                         FontSize = 15
                     };
                     lab.Attach_url = links[i];
-                    var tgrs_forword = new TapGestureRecognizer();
-                    tgrs_forword.Tapped += Tgrattachment_label_Tapped;
-                    lab.GestureRecognizers.Add(tgrs_forword);
+                    var tgrs_attach = new TapGestureRecognizer();
+                    tgrs_attach.Tapped += Tgrattachment_label_Tapped;
+                    lab.GestureRecognizers.Add(tgrs_attach);
                     var stack = new StackLayout {Orientation = StackOrientation.Horizontal};
                     stack.Children.Add(im);
                     stack.Children.Add(lab);
