@@ -354,7 +354,7 @@ namespace Dorrano
         public void checkserver()
         {
             ip_text.Text = SharedPrefrenses.getAddressName();
-            if (SharedPrefrenses.getAddressName().Equals("Select defult server"))
+            if (SharedPrefrenses.getAddressName().Equals("Select Defult server"))
             {
                 PopupNavigation.Instance.PushAsync(new ShowAlertDialog("No default server, Please select one",
                     new System.Action(()=> { openaddressAsync(); }), null)); 

@@ -3,6 +3,8 @@ using Dorrano.Droid;
 using Dorrano.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(ShowToast))]
+
 namespace Dorrano.Droid
 {
     /// <summary>

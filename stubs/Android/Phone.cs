@@ -61,7 +61,10 @@ namespace Android
         /// <summary>Boots Xamarin.Forms on the main thread and loads the app that create makes.</summary>
         public void Start(Func<Application> create)
         {
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.DoNotVerify));
             loop.Start();
+            foreach (var name in create.Method.Module.Assembly.GetReferencedAssemblies())
+                Assembly.Load(name);
             Run(() =>
             {
                 Device.PlatformServices = new PlatformServices(loop);
@@ -70,9 +73,9 @@ namespace Android
                 DependencyService.Register<IDeserializer, PropertiesFile>();
                 Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
                 MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) =>
-                    Ask($"ALERT: {a.Title} | {a.Message} [{a.Accept}{(a.Cancel == null ? "" : "/" + a.Cancel)}]", s =>
+                    Ask($"ALERT: {a.Title} | {a.Message} [{string.Join("/", new[] { a.Accept, a.Cancel }.Where(b => b != null))}]", s =>
                     {
-                        if (Same(s, a.Accept)) a.SetResult(true);
+                        if (a.Accept != null && Same(s, a.Accept)) a.SetResult(true);
                         else if (a.Cancel != null && Same(s, a.Cancel)) a.SetResult(false);
                         else return false;
                         return true;
@@ -265,7 +268,7 @@ namespace Android
         }
 
         static void SetPlatformEnabled(VisualElement element) =>
-            typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(element, true);
+            typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(element, true);
 
         static void Internal(object target, string method) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, Type.EmptyTypes, null).Invoke(target, null);
@@ -327,7 +330,7 @@ namespace Android
             switch (e)
             {
                 case Label l: return l.FormattedText?.ToString() ?? l.Text;
-                case Button b: return b.Text;
+                case Button b: return b.Text ?? SourceOf(b.ImageSource);
                 case Entry en: return string.IsNullOrEmpty(en.Text) ? (en.Placeholder == null ? null : $"({en.Placeholder})") : (en.IsPassword ? new string('*', en.Text.Length) : en.Text);
                 case Editor ed: return string.IsNullOrEmpty(ed.Text) ? (ed.Placeholder == null ? null : $"({ed.Placeholder})") : ed.Text;
                 case SearchBar sb: return string.IsNullOrEmpty(sb.Text) ? (sb.Placeholder == null ? null : $"({sb.Placeholder})") : sb.Text;
@@ -380,6 +383,9 @@ namespace Android
                 }
                 return;
             }
+            if (e is Page page)
+                foreach (var item in page.ToolbarItems)
+                    lines.Add(new Line { Element = item, Depth = depth, Name = names.TryGetValue(item, out var itemName) ? itemName : null, Text = item.Text });
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 if (!(child is Page) || e is Page)
                     Walk(child, depth, lines, names);
@@ -391,6 +397,14 @@ namespace Android
             var screen = Screen;
             if (screen != null)
                 Walk(screen, 0, lines, Names(screen));
+            var inRow = System.Text.RegularExpressions.Regex.Match(key, @"^row (\d+) (.+)$");
+            if (inRow.Success)
+            {
+                var start = lines.FindIndex(l => l.Row == int.Parse(inRow.Groups[1].Value));
+                var end = start < 0 ? -1 : lines.FindIndex(start + 1, l => l.Depth <= lines[start].Depth);
+                lines = start < 0 ? new List<Line>() : lines.GetRange(start + 1, (end < 0 ? lines.Count : end) - start - 1);
+                key = inRow.Groups[2].Value;
+            }
             var byName = lines.Where(l => l.Name == key).ToList();
             if (byName.Count > 0) return byName;
             var byText = lines.Where(l => l.Text != null && Same(l.Text, key)).ToList();
@@ -435,6 +449,7 @@ namespace Android
                 switch (e)
                 {
                     case Button b: ((IButtonController)b).SendClicked(); return;
+                    case MenuItem m: ((IMenuItemController)m).Activate(); return;
                     case CheckBox c: c.IsChecked = !c.IsChecked; return;
                     case Switch s: s.IsToggled = !s.IsToggled; return;
                 }

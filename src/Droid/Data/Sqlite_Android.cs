@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using SQLite;
 using Dorrano.Data;
+using Dorrano.Droid.Data;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(Sqlite_Android))]
 
 namespace Dorrano.Droid.Data
 {
