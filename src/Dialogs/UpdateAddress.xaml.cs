@@ -133,7 +133,7 @@ namespace Dorrano.Dialogs
                 AdressesConnection tem = SharedPrefrenses.getdefultaddress();
                 // The stored default is rewritten only when it is the row just edited, so it keeps
                 // showing the new name and IP.
-                if (tem.id == address_id)
+                if (tem != null && tem.id == address_id)
                 {
                     SharedPrefrenses.setDefultaddress(new AdressesConnection(address_id, response_ip, response_name));
                 }

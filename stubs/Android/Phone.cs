@@ -27,6 +27,9 @@ namespace Android
     {
         public static Phone Current { get; private set; }
 
+        /// <summary>The one subscriber of the dialog signals, so a new start replaces the last.</summary>
+        static readonly object Subscriber = new object();
+
         public Activity Activity { get; } = new Activity();
         public bool Closed { get; private set; }
         public List<string> Toasts { get; } = new List<string>();
@@ -68,11 +71,15 @@ namespace Android
             Run(() =>
             {
                 Device.PlatformServices = new PlatformServices(loop);
+                PopupNavigation.Instance.PopAllAsync();
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
+                MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName);
+                MessagingCenter.Unsubscribe<Page, PromptArguments>(Subscriber, Page.PromptSignalName);
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
                 DependencyService.Register<IDeserializer, PropertiesFile>();
                 Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
-                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, a) =>
+                MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, a) =>
                     Ask($"ALERT: {a.Title} | {a.Message} [{string.Join("/", new[] { a.Accept, a.Cancel }.Where(b => b != null))}]", s =>
                     {
                         if (a.Accept != null && Same(s, a.Accept)) a.SetResult(true);
@@ -80,7 +87,7 @@ namespace Android
                         else return false;
                         return true;
                     }));
-                MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, a) =>
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, a) =>
                 {
                     var choices = a.Buttons.Concat(new[] { a.Destruction, a.Cancel }).Where(b => b != null).ToList();
                     Ask($"ACTION SHEET: {a.Title} [{string.Join("/", choices)}]", s =>
@@ -91,7 +98,7 @@ namespace Android
                         return true;
                     });
                 });
-                MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, a) =>
+                MessagingCenter.Subscribe<Page, PromptArguments>(Subscriber, Page.PromptSignalName, (page, a) =>
                     Ask($"PROMPT: {a.Title} | {a.Message}", s => { a.SetResult(s); return true; }));
                 App = create();
                 Internal(App, "SendStart");
@@ -284,7 +291,15 @@ namespace Android
             public int Row = -1;
         }
 
-        public string ShowText()
+        /// <summary>The screen as `show` prints it.</summary>
+        public string ShowScreen()
+        {
+            string text = null;
+            Run(() => text = ShowText());
+            return text;
+        }
+
+        string ShowText()
         {
             var lines = new List<Line>();
             var screen = Screen;
