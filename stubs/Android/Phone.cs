@@ -422,7 +422,9 @@ namespace Android
             }
             var byName = lines.Where(l => l.Name == key).ToList();
             if (byName.Count > 0) return byName;
-            var byText = lines.Where(l => l.Text != null && Same(l.Text, key)).ToList();
+            var byText = lines.Where(l => l.Text == key).ToList();
+            if (byText.Count == 0)
+                byText = lines.Where(l => l.Text != null && Same(l.Text, key)).ToList();
             if (byText.Count > 0) return byText;
             if (key.StartsWith("row ") && int.TryParse(key.Substring(4), out var row))
                 return lines.Where(l => l.Row == row).ToList();

@@ -32,6 +32,23 @@ namespace Dorrano.Tests
             Phone.Start(() => new App());
         }
 
+        /// <summary>Adds the server on the Servers tab and makes it the default.</summary>
+        public PhoneSession WithServer(string ip = "127.0.0.2")
+        {
+            Do("tap OK", "tap ADD NEW SERVER", "type server_name_entry Test", $"type server_ip_entry {ip}", "tap button_name", "long Test", "answer Yes", "tap signin_display");
+            return this;
+        }
+
+        public PhoneSession LogIn(string user, string password, bool rememberMe = false)
+        {
+            Do($"type usernameEntry {user}", $"type PasswordEntry {password}");
+            if (rememberMe)
+                Do("tap rememberme_image");
+            Do("tap LoginButton");
+            WaitFor("#main_toolbar");
+            return this;
+        }
+
         public PhoneSession Restart()
         {
             Do("quit");
