@@ -122,10 +122,12 @@ namespace Android
 
         public string Pending => requests.Count == 0 ? null : requests[requests.Count - 1].Text;
 
+        /// <summary>The activity finishes: the app sleeps (its properties are saved) and the phone stops.</summary>
         public void Close()
         {
+            Internal(App, "SendSleep");
             Closed = true;
-            print("(the app is closed)");
+            print("(the app sleeps and is closed)");
         }
 
         /// <summary>Runs one command line on the main thread and waits until the app is idle.</summary>
@@ -147,7 +149,7 @@ namespace Android
                     case "pick": TwoArgs(rest, Pick); break;
                     case "answer": Answer(rest); break;
                     case "back": Back(); break;
-                    case "quit": Quit(); break;
+                    case "quit": Close(); break;
                     default: print("unknown command: " + verb); break;
                 }
             });
@@ -182,13 +184,6 @@ namespace Android
             loop.WaitIdle(TimeSpan.FromMilliseconds(400), TimeSpan.FromSeconds(30));
             Run(UpdateScreen);
             loop.WaitIdle(TimeSpan.FromMilliseconds(100), TimeSpan.FromSeconds(30));
-        }
-
-        void Quit()
-        {
-            Internal(App, "SendSleep");
-            Closed = true;
-            print("(the app sleeps and is closed)");
         }
 
         void Back()
@@ -425,6 +420,8 @@ namespace Android
             var byText = lines.Where(l => l.Text == key).ToList();
             if (byText.Count == 0)
                 byText = lines.Where(l => l.Text != null && Same(l.Text, key)).ToList();
+            if (byText.Count > 1 && byText.Any(l => !(l.Element is Image)))
+                byText = byText.Where(l => !(l.Element is Image)).ToList();
             if (byText.Count > 0) return byText;
             if (key.StartsWith("row ") && int.TryParse(key.Substring(4), out var row))
                 return lines.Where(l => l.Row == row).ToList();
@@ -610,7 +607,7 @@ namespace Android
                 using (var client = new System.Net.Http.HttpClient())
                     return new MemoryStream(await client.GetByteArrayAsync(uri, cancellationToken));
             }
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new CacheFolder();
             public void OpenUriAction(Uri uri) => Current.print("OPEN URI: " + uri);
             public void QuitApplication() => Current.Close();
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
@@ -632,6 +629,19 @@ namespace Android
             public override bool SystemEnabled => false;
             protected override void EnableTimer() { }
             protected override void DisableTimer() { }
+        }
+
+        /// <summary>The app's cache folder, where Forms keeps downloaded images.</summary>
+        class CacheFolder : IIsolatedStorageFile
+        {
+            static string Full(string path) => Path.Combine(Path.GetTempPath(), "dorrano-phone-cache", path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         class SystemResources : ISystemResourcesProvider

@@ -19,6 +19,8 @@ namespace Backend
             data = JsonNode.Parse(File.ReadAllText(seedFile)).AsObject();
             FilesFolder = filesFolder;
             Directory.CreateDirectory(filesFolder);
+            foreach (var file in data["files"].AsObject())
+                File.WriteAllText(Path.Combine(filesFolder, file.Key), (string)file.Value);
             Endpoints = new Dictionary<string, Func<Call, object>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["Login"] = Login,
@@ -31,6 +33,14 @@ namespace Backend
                     Pathology = (string)r["Pathology"],
                     Diagnosis = (string)r["Diagnosis"]
                 })),
+                ["userProfile"] = UserProfile,
+                ["referenceLoad"] = c => Ok(new
+                {
+                    lsObjectCategory = Rows("referenceCategories"),
+                    lsContactSpeciality = Rows("specialities"),
+                    lsSystemUsers = Rows("users").Select(u => new { SystemUserID = (int)u["userid"], SystemUserFirstName = (string)u["fristname"] })
+                }),
+                ["referenceSearch"] = ReferenceSearch,
             };
         }
 
@@ -90,6 +100,46 @@ namespace Backend
                     }
                 }
             };
+        }
+
+        object UserProfile(Call c)
+        {
+            var user = UserRow(c.User);
+            if (user == null)
+                return Refuse("No such user");
+            return Ok(new
+            {
+                userid = (int)user["userid"],
+                username = (string)user["username"],
+                fristname = (string)user["fristname"],
+                lastname = (string)user["lastname"],
+                imagepath = ImagePath(c, user),
+                email = (string)user["email"]
+            });
+        }
+
+        string Name(string table, string idField, JsonNode id, string nameField) =>
+            (string)Rows(table).FirstOrDefault(r => (int)r[idField] == (int)id)?[nameField];
+
+        /// <summary>catId -1, specId 0 and provider 0 mean all; title is a substring; pages are 1-based.</summary>
+        object ReferenceSearch(Call c)
+        {
+            int.TryParse(c["pageSize"], out var size);
+            int.TryParse(c["pageNumber"], out var page);
+            var found = Rows("references").Where(r =>
+                (c["catId"] == "-1" || r["CategoryID"].ToString() == c["catId"])
+                && (c["specId"] == "0" || r["SpecialityID"].ToString() == c["specId"])
+                && (c["provider"] == "0" || r["provider"].ToString() == c["provider"])
+                && ((string)r["title"]).Contains(c["title"], StringComparison.OrdinalIgnoreCase));
+            return Ok(found.Skip(Math.Max(page - 1, 0) * size).Take(size).Select(r => new
+            {
+                title = (string)r["title"],
+                cateegory = Name("referenceCategories", "CategoryID", r["CategoryID"], "CategoryName"),
+                specialty = Name("specialities", "SpecialityID", r["SpecialityID"], "SpecialityName"),
+                provider = (string)UserRow((int)r["provider"])?["fristname"],
+                referenceFileName = c.Root + "/dorraNoWebService/files/" + r["file"],
+                RefID = r["RefID"].ToString()
+            }));
         }
 
         object UpdateAgreement(Call c)
