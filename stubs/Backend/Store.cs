@@ -41,6 +41,17 @@ namespace Backend
                     lsSystemUsers = Rows("users").Select(u => new { SystemUserID = (int)u["userid"], SystemUserFirstName = (string)u["fristname"] })
                 }),
                 ["referenceSearch"] = ReferenceSearch,
+                ["GetUsers"] = c => Ok(Rows("users").Select(u => new { UserId = u["userid"].ToString(), ContactName = ContactName(u), Email = (string)u["email"] })),
+                ["GetUserGroups"] = c => Ok(Rows("groups").Select(g => new { ID = (string)g["ID"], User = (string)g["User"] })),
+                ["getcountmobile"] = c => Ok(new { count = Boxes(c.User, c["id"]).Count().ToString() }),
+                ["GetMails"] = c => Ok(Page(Boxes(c.User, "0"), c).Select(b => MailRow(b, c))),
+                ["GetSendMails"] = c => Ok(Page(Boxes(c.User, "1"), c).Select(b => MailRow(b, c))),
+                ["getDeletedmails"] = c => Ok(Boxes(c.User, "3").Select(b => MailRow(b, c))),
+                ["GetMaiLContent"] = c => Ok(Rows("mails").Where(m => m["messageID"].ToString() == c["msgId"]).Select(m => MailRow(null, c, m)).FirstOrDefault()),
+                ["Updatemessagestate"] = c => Mark(c, b => b["isNew"] = "0"),
+                ["DeleteMail"] = c => Mark(c, b => b["folder"] = 3, c["sendOrInbox"]),
+                ["DeleteDeletedMail"] = c => Mark(c, b => data["boxes"].AsArray().Remove(b), "3"),
+                ["sendForwardMail"] = SendMail,
             };
         }
 
@@ -140,6 +151,86 @@ namespace Backend
                 referenceFileName = c.Root + "/dorraNoWebService/files/" + r["file"],
                 RefID = r["RefID"].ToString()
             }));
+        }
+
+        static string ContactName(JsonObject user) => user["fristname"] + " " + user["lastname"];
+
+        IEnumerable<JsonObject> Boxes(int user, string folder) =>
+            Rows("boxes").Where(b => (int)b["user"] == user && b["folder"].ToString() == folder).OrderByDescending(b => (int)b["messageID"]);
+
+        static IEnumerable<JsonObject> Page(IEnumerable<JsonObject> rows, Call c)
+        {
+            int.TryParse(c["pageSize"], out var size);
+            int.TryParse(c["pageNumber"], out var page);
+            return rows.Skip(Math.Max(page - 1, 0) * size).Take(size);
+        }
+
+        /// <summary>A mail as the lists and the viewer read it; a sent copy has no from.</summary>
+        object MailRow(JsonObject box, Call c, JsonObject mail = null)
+        {
+            mail ??= Rows("mails").First(m => (int)m["messageID"] == (int)box["messageID"]);
+            var attachments = mail["attachments"].AsArray().Select(a => a.AsObject()).ToList();
+            var names = string.Join(",", attachments.Select(a => (string)a["name"]));
+            return new
+            {
+                messageID = (int)mail["messageID"],
+                from = box != null && box["folder"].ToString() == "1" ? null : ContactName(UserRow((int)mail["from"])),
+                subject = (string)mail["subject"],
+                isNew = (string)box?["isNew"] ?? "0",
+                Body = (string)mail["body"],
+                senddate = (string)mail["senddate"],
+                to = string.Join(", ", mail["to"].AsArray().Select(u => ContactName(UserRow((int)u)))),
+                AttachFileName = names,
+                btnAttach = names,
+                attachID = string.Join(",", attachments.Select(a => (string)a["file"])),
+                filePaths = string.Join(",", attachments.Select(a => c.Root + "/dorraNoWebService/files/" + a["file"]))
+            };
+        }
+
+        /// <summary>Changes this user's copies of the message (in the folder, when one is named).</summary>
+        object Mark(Call c, Action<JsonObject> change, string folder = null)
+        {
+            var boxes = Rows("boxes").Where(b => (int)b["user"] == c.User && b["messageID"].ToString() == c["msgId"]
+                && (folder == null || b["folder"].ToString() == folder)).ToList();
+            boxes.ForEach(change);
+            return boxes.Count > 0 ? Ok(null) : Refuse("No such message");
+        }
+
+        /// <summary>Keeps an uploaded file under a new name and gives that name.</summary>
+        string Keep(Microsoft.AspNetCore.Http.IFormFile file)
+        {
+            var name = Guid.NewGuid().ToString("N").Substring(0, 8) + "-" + file.FileName.Split('/', '\\').Last();
+            using (var stream = File.Create(Path.Combine(FilesFolder, name)))
+                file.CopyTo(stream);
+            return name;
+        }
+
+        /// <summary>Delivers to the users and the groups' members once each, and keeps a sent copy.</summary>
+        object SendMail(Call c)
+        {
+            var to = c["usersID"].Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse)
+                .Concat(Rows("groups").Where(g => c["groupsID"].Split(',').Contains((string)g["ID"])).SelectMany(g => g["members"].AsArray().Select(m => (int)m)))
+                .Distinct().Where(u => UserRow(u) != null).ToList();
+            if (to.Count == 0)
+                return Refuse("No recipients");
+            var id = Rows("mails").Select(m => (int)m["messageID"]).DefaultIfEmpty(0).Max() + 1;
+            var attachments = new JsonArray();
+            foreach (var file in c.Form.Files.Where(f => f.Name == "files"))
+                attachments.Add(new JsonObject { ["name"] = file.FileName.Split('/', '\\').Last(), ["file"] = Keep(file) });
+            data["mails"].AsArray().Add(new JsonObject
+            {
+                ["messageID"] = id,
+                ["from"] = c.User,
+                ["to"] = new JsonArray(to.Select(u => (JsonNode)u).ToArray()),
+                ["subject"] = c["subject"],
+                ["body"] = c["body"],
+                ["senddate"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm"),
+                ["attachments"] = attachments
+            });
+            foreach (var user in to)
+                data["boxes"].AsArray().Add(new JsonObject { ["user"] = user, ["messageID"] = id, ["folder"] = 0, ["isNew"] = "1" });
+            data["boxes"].AsArray().Add(new JsonObject { ["user"] = c.User, ["messageID"] = id, ["folder"] = 1, ["isNew"] = "0" });
+            return Ok(null);
         }
 
         object UpdateAgreement(Call c)

@@ -1,0 +1,56 @@
+using System.IO;
+using Xunit;
+
+namespace Dorrano.Tests
+{
+    public class MessageTests : BackendFixture
+    {
+        [Fact]
+        public void J7_folders_list_their_mails_which_open_download_reply_forward_and_delete()
+        {
+            var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
+            app.Do("tap Messages");
+            app.WaitFor("Inbox (1)");
+            app.Do("tap Chest case");
+            var viewer = app.WaitFor("#from_label \"Nour Newbie\"");
+            Assert.Contains("#message_view \"Please look at case 101.\"", viewer);
+            app.Do("tap report.txt");
+            var saved = Path.Combine(app.Home, "Documents", "Downloaded_dorrano_file", "Chest case.txt");
+            app.WaitFor("#message_view");
+            Assert.Equal("Report of case 101", File.ReadAllText(saved));
+
+            app.Do("tap Reply");
+            Assert.Contains("#txtsubject \"[Re]  Chest case\"", app.WaitFor("Reply"));
+            app.Do("back", "tap Forward");
+            Assert.Contains("#txtbody \"Please look at case 101.\"", app.WaitFor("Forward"));
+            app.Do("back", "tap Delete", "answer Ok");
+            Assert.Contains("Deleted successfully", app.Phone.Toasts);
+
+            app.Do("back", "tap Home", "tap Messages", "tap Deleted");
+            app.WaitFor("Deleted (2)");
+            app.Do("tap Old news", "tap Delete", "answer Ok", "back", "tap Home", "tap Messages", "tap Deleted");
+            app.WaitFor("Deleted (1)");
+        }
+
+        [Fact]
+        public void J7_a_new_mail_goes_to_the_users_and_groups_typed_with_its_body_and_file()
+        {
+            var file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "notes.txt");
+            File.WriteAllText(file, "my notes");
+            var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
+            app.Do("tap Messages", "tap New mail", "type search_entry nour", "tap Nour Newbie",
+                "type search_entry Radio", "tap Radiologists (Group)", "type txtsubject Hello team",
+                "tap messag_layout", "answer <p>Hello <b>all</b></p>", "tap attach_file_layout", $"answer {file}", "tap SEND");
+            Assert.Contains("Sent successfully", app.Phone.Toasts);
+
+            app.Do("back", "tap Home", "tap Messages");
+            app.WaitFor("Inbox (2)");
+            app.Do("tap Hello team");
+            var viewer = app.WaitFor("#message_view \"Hello all\"");
+            Assert.Contains("#to_label \"Nour Newbie, Dana Doctor\"", viewer);
+            Assert.Contains("CustomLabel \"notes.txt\"", viewer);
+            app.Do("back", "tap Sent");
+            app.WaitFor("Hello team");
+        }
+    }
+}
