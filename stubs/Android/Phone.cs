@@ -294,12 +294,23 @@ namespace Android
             return text;
         }
 
-        string ShowText()
+        /// <summary>The lines of the screen, named by the pages on screen and the pages whose
+        /// Content is shown inside them.</summary>
+        List<Line> Lines()
         {
             var lines = new List<Line>();
             var screen = Screen;
-            if (screen != null)
-                Walk(screen, 0, lines, Names(screen));
+            if (screen == null)
+                return lines;
+            var holders = new HashSet<object>(Chain());
+            Owners(screen, holders);
+            Walk(screen, 0, lines, Names(holders));
+            return lines;
+        }
+
+        string ShowText()
+        {
+            var lines = Lines();
             var text = new StringBuilder();
             foreach (var line in lines)
                 text.Append(new string(' ', line.Depth * 2)).Append(Describe(line)).Append('\n');
@@ -319,11 +330,11 @@ namespace Android
             return string.Join(" ", words);
         }
 
-        /// <summary>The x:Name of the elements that the page and the pages under it hold in fields.</summary>
-        Dictionary<Element, string> Names(Page screen)
+        /// <summary>The x:Name of the elements that the pages hold in fields.</summary>
+        static Dictionary<Element, string> Names(IEnumerable<object> holders)
         {
             var names = new Dictionary<Element, string>();
-            foreach (var holder in Chain().Cast<object>().Concat(Holders))
+            foreach (var holder in holders)
                 for (var type = holder.GetType(); type != null && type.Assembly != typeof(Page).Assembly; type = type.BaseType)
                     foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
                         if (field.GetValue(holder) is Element element && !(element is Page) && !names.ContainsKey(element))
@@ -331,9 +342,21 @@ namespace Android
             return names;
         }
 
-        /// <summary>Objects whose fields name views on screen though they are not pages on screen
-        /// (a page whose Content is shown inside another).</summary>
-        public List<object> Holders { get; } = new List<object>();
+        /// <summary>Adds the pages whose methods handle the events of the element and the elements under it.</summary>
+        static void Owners(Element e, HashSet<object> owners)
+        {
+            for (var type = e.GetType(); type != null && type != typeof(object); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType) && field.GetValue(e) is Delegate handler)
+                        foreach (var owner in handler.GetInvocationList().Select(d => d.Target).OfType<Page>())
+                            owners.Add(owner);
+            if (e is View view)
+                foreach (var gesture in view.GestureRecognizers.OfType<Element>())
+                    Owners(gesture, owners);
+            foreach (var child in ((IElementController)e).LogicalChildren.ToList())
+                if (!(child is Page))
+                    Owners(child, owners);
+        }
 
         static string TextOf(Element e)
         {
@@ -368,7 +391,8 @@ namespace Android
 
         static bool Worth(Element e, string name, string text) =>
             name != null || text != null || e is Page || e is Button || e is InputView || e is Picker
-            || e is ListView || e is WebView || (e is View v && v.GestureRecognizers.Count > 0);
+            || e is ListView || e is WebView || (e is View v && v.GestureRecognizers.Count > 0)
+            || Registrar.Registered.GetHandlerType(e.GetType()) != null;
 
         void Walk(Element e, int depth, List<Line> lines, Dictionary<Element, string> names)
         {
@@ -403,10 +427,7 @@ namespace Android
 
         List<Line> Find(string key)
         {
-            var lines = new List<Line>();
-            var screen = Screen;
-            if (screen != null)
-                Walk(screen, 0, lines, Names(screen));
+            var lines = Lines();
             var inRow = System.Text.RegularExpressions.Regex.Match(key, @"^row (\d+) (.+)$");
             if (inRow.Success)
             {

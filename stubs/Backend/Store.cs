@@ -52,6 +52,47 @@ namespace Backend
                 ["DeleteMail"] = c => Mark(c, b => b["folder"] = 3, c["sendOrInbox"]),
                 ["DeleteDeletedMail"] = c => Mark(c, b => data["boxes"].AsArray().Remove(b), "3"),
                 ["sendForwardMail"] = SendMail,
+                ["getCategories"] = c => Ok(Rows("categories").OrderBy(r => (int)r["Ordering"]).Select(r => new
+                {
+                    ID = (int)r["ID"],
+                    Name = (string)r["Name"],
+                    ParentID = 0,
+                    Ordering = (int)r["Ordering"],
+                    ImagePath = c.Root + "/dorraNoWebService/files/" + r["image"]
+                })),
+                ["LoadLibrarySearchCriteria"] = Criteria,
+                ["librarySearch"] = LibrarySearch,
+                ["getParentBookmarksFoldersMobile"] = c => Ok(new
+                {
+                    Folders = Nodes(c.User, c["parentId"], "1").Select(f => new
+                    {
+                        id = (int)f["id"],
+                        text = (string)f["text"],
+                        children = Rows("bookmarks").Any(n => (int)n["parent"] == (int)f["id"]),
+                        type = "folder",
+                        data = (string)null
+                    }),
+                    Studys = Nodes(c.User, c["parentId"], "0").Select(n => Case((int)n["ObjectID"])).Zip(Nodes(c.User, c["parentId"], "0"), (k, n) => new
+                    {
+                        id = n["id"].ToString(),
+                        children = false,
+                        ObjectID = (int)k["objectID"],
+                        System = (string)k["System"],
+                        Pathology = (string)k["Pathology"],
+                        Diagnosis = (string)k["Diagnosis"],
+                        Modality = Name("modalities", "ModalityID", k["ModalityID"], "ModalityName"),
+                        ApprovalLevel = Name("approvals", "LevelID", k["LevelID"], "LevelName"),
+                        SeverityName = Name("severities", "StudySeverityID", k["SeverityID"], "SeverityName"),
+                        data = (string)null
+                    })
+                }),
+                ["createBookmarkNode"] = c => string.IsNullOrWhiteSpace(c["folderName"]) || Nodes(c.User, c["parentId"], "1").Any(f => (string)f["text"] == c["folderName"])
+                    ? Refuse("There is a folder with the same name")
+                    : Ok(AddNode(c.User, int.Parse(c["parentId"]), new JsonObject { ["type"] = "1", ["text"] = c["folderName"] })),
+                ["renameBookmarkNode"] = c => Node(c) is JsonObject f ? Ok(f["text"] = c["newName"]) : Refuse("No such folder"),
+                ["deleteBookmarkNode"] = c => Node(c) is JsonObject n ? Ok(Subtree(n).ToList().All(d => data["bookmarks"].AsArray().Remove(d))) : Refuse("No such node"),
+                ["copyBookmarkNode"] = c => Paste(c, c["newparentId"], copy: true),
+                ["moveBookmarkNode"] = c => Paste(c, c["parentId"], copy: false),
             };
         }
 
@@ -62,9 +103,15 @@ namespace Backend
 
         JsonObject UserRow(int id) => Rows("users").FirstOrDefault(u => (int)u["userid"] == id);
 
-        public string CaseHtml(string id) =>
-            Rows("cases").Where(c => c["objectID"].ToString() == id)
-                .Select(c => WebUtility.HtmlEncode($"{c["System"]} / {c["Pathology"]} / {c["Diagnosis"]}")).FirstOrDefault() ?? "no such case";
+        JsonObject Case(int id) => Rows("cases").FirstOrDefault(c => (int)c["objectID"] == id);
+
+        /// <summary>The case page, for a case id or for the id of a study bookmark of it.</summary>
+        public string CaseHtml(string id)
+        {
+            var bookmark = Rows("bookmarks").FirstOrDefault(n => n["id"].ToString() == id && (string)n["type"] == "0");
+            var shown = Case(int.TryParse(id, out var number) ? number : 0) ?? (bookmark == null ? null : Case((int)bookmark["ObjectID"]));
+            return shown == null ? "no such case" : WebUtility.HtmlEncode($"{shown["System"]} / {shown["Pathology"]} / {shown["Diagnosis"]}");
+        }
 
         string ImagePath(Call c, JsonObject user) =>
             string.IsNullOrEmpty((string)user["image"]) ? c.Root + "/dorraNoWebService/files/nophoto.png" : c.Root + "/dorraNoWebService/files/" + user["image"];
@@ -151,6 +198,112 @@ namespace Backend
                 referenceFileName = c.Root + "/dorraNoWebService/files/" + r["file"],
                 RefID = r["RefID"].ToString()
             }));
+        }
+
+        static object WithAll<T>(IEnumerable<T> rows, object all) => new object[] { all }.Concat(rows.Cast<object>());
+
+        object Criteria(Call c) => Ok(new
+        {
+            subcategorylst = WithAll(Rows("pathologies").Where(p => p["CategoryID"].ToString() == c["CatId"]), new { SubCategoryID = -1, SubCategoryName = "All" }),
+            modalitylst = WithAll(Rows("modalities"), new { ModalityID = -1, ModalityName = "All" }),
+            systemUserlst = WithAll(Rows("users").Select(u => new { SystemUserID = (int)u["userid"], FirstName = (string)u["fristname"] }), new { SystemUserID = -1, FirstName = "All" }),
+            folderslst = WithAll(Rows("bookmarks").Where(n => (string)n["type"] == "1").Select(n => new { folderID = (int)n["id"], Name = (string)n["text"] }), new { folderID = -1, Name = "All" }),
+            Severitylst = WithAll(Rows("severities"), new { StudySeverityID = -1, SeverityName = "All" }),
+            sexlst = new[] { new { Name = "All", ID = "-1" }, new { Name = "Male", ID = "M" }, new { Name = "Female", ID = "F" } },
+            dateAddedlst = new[] { new { Name = "Last week", ID = "7" }, new { Name = "Last month", ID = "30" }, new { Name = "Any time", ID = "-1" } },
+            approvallst = WithAll(Rows("approvals"), new { LevelID = -1, LevelName = "All" })
+        });
+
+        static bool AnyOf(string ids, JsonNode value) =>
+            ids == "" || ids.Split(',').Contains("-1") || ids.Split(',').Contains(value.ToString());
+
+        static bool Compare(int age, string compare, int to) => compare switch
+        {
+            ">" => age > to, "<" => age < to, ">=" => age >= to, "<=" => age <= to, _ => age == to
+        };
+
+        /// <summary>Filters the cases by every field the library page sends; "" and -1 mean any.</summary>
+        object LibrarySearch(Call c)
+        {
+            var keyword = c["txtkeyword"];
+            var bookmarked = Rows("bookmarks").Where(n => (int)n["user"] == c.User && (string)n["type"] == "0").Select(n => (int)n["ObjectID"]).ToList();
+            var inFolder = c["folderid"] == "-1" || c["folderid"] == "" ? null
+                : Rows("bookmarks").Where(n => n["id"].ToString() == c["folderid"]).SelectMany(Subtree).Where(n => (string)n["type"] == "0").Select(n => (int)n["ObjectID"]).ToList();
+            var found = Rows("cases").Where(k =>
+                (c["catid"] == "" || k["CategoryID"].ToString() == c["catid"])
+                && AnyOf(c["pathologyids"], k["SubCategoryID"])
+                && AnyOf(c["modalityids"], k["ModalityID"])
+                && ((string)k["ACRCode"]).Contains(c["txtacr"])
+                && (inFolder == null || inFolder.Contains((int)k["objectID"]))
+                && (keyword == ""
+                    || c["rbtmdiag"] == "1" && ((string)k["Diagnosis"]).Contains(keyword, StringComparison.OrdinalIgnoreCase)
+                    || c["rbtnreport"] == "1" && ((string)k["report"]).Contains(keyword, StringComparison.OrdinalIgnoreCase)
+                    || c["rbtnddx"] == "1" && ((string)k["ddx"]).Contains(keyword, StringComparison.OrdinalIgnoreCase))
+                && (c["drpsex"] == "-1" || c["drpsex"] == "" || (string)k["sex"] == c["drpsex"])
+                && (c["drpapproval"] == "" || k["LevelID"].ToString() == c["drpapproval"])
+                && (c["drprating"] == "" || k["SeverityID"].ToString() == c["drprating"])
+                && (c["drpprovider"] == "" || k["ProviderID"].ToString() == c["drpprovider"])
+                && (!int.TryParse(c["drpdate"], out var days) || days < 0 || DateTime.Parse((string)k["date"]) >= DateTime.Today.AddDays(-days))
+                && (c["chkpediatricage"] == "1" ? (int)k["age"] < 18 : !int.TryParse(c["txtage"], out var age) || Compare((int)k["age"], c["drpagecompare"], age))
+                && (c["search"] != "featured" || (bool)k["featured"]));
+            return Ok(found.Select(k => new
+            {
+                ObjectID = (int)k["objectID"],
+                CategoryStr = (string)k["System"],
+                SubCategoryStr = (string)k["Pathology"],
+                DiagnosisStr = (string)k["Diagnosis"],
+                ModalityName = Name("modalities", "ModalityID", k["ModalityID"], "ModalityName"),
+                ApprovedLevelName = Name("approvals", "LevelID", k["LevelID"], "LevelName"),
+                SeverityName = Name("severities", "StudySeverityID", k["SeverityID"], "SeverityName"),
+                ImagesCount = (int)k["images"],
+                isBookmark = bookmarked.Contains((int)k["objectID"])
+            }));
+        }
+
+        IEnumerable<JsonObject> Nodes(int user, string parent, string type) =>
+            Rows("bookmarks").Where(n => (int)n["user"] == user && n["parent"].ToString() == parent && (string)n["type"] == type);
+
+        JsonObject Node(Call c) =>
+            Rows("bookmarks").FirstOrDefault(n => (int)n["user"] == c.User && n["id"].ToString() == c["nodeId"] && (c["type"] == "" || (string)n["type"] == c["type"]));
+
+        IEnumerable<JsonObject> Subtree(JsonObject node) =>
+            new[] { node }.Concat(Rows("bookmarks").Where(n => (int)n["parent"] == (int)node["id"]).ToList().SelectMany(Subtree));
+
+        int AddNode(int user, int parent, JsonObject node)
+        {
+            var id = Rows("bookmarks").Select(n => (int)n["id"]).Max() + 1;
+            node["id"] = id;
+            node["user"] = user;
+            node["parent"] = parent;
+            data["bookmarks"].AsArray().Add(node);
+            return id;
+        }
+
+        void CopyTree(JsonObject node, int parent)
+        {
+            var id = AddNode((int)node["user"], parent, new JsonObject { ["type"] = (string)node["type"], ["text"] = (string)node["text"], ["ObjectID"] = (int?)node["ObjectID"] });
+            foreach (var child in Rows("bookmarks").Where(n => (int)n["parent"] == (int)node["id"]).ToList())
+                CopyTree(child, id);
+        }
+
+        /// <summary>Copies or moves a node under the destination; a folder never goes into itself. A
+        /// move that the person confirmed replaces a same-named folder there.</summary>
+        object Paste(Call c, string destination, bool copy)
+        {
+            var node = Node(c);
+            var target = int.Parse(destination);
+            if (node == null || Subtree(node).Any(n => (int)n["id"] == target))
+                return Refuse("Can not paste here");
+            if (copy)
+                CopyTree(node, target);
+            else
+            {
+                if (c["isExist"] == "true")
+                    foreach (var same in Nodes(c.User, destination, "1").Where(f => (string)f["text"] == (string)node["text"] && f != node).ToList())
+                        Subtree(same).ToList().ForEach(n => data["bookmarks"].AsArray().Remove(n));
+                node["parent"] = target;
+            }
+            return Ok(null);
         }
 
         static string ContactName(JsonObject user) => user["fristname"] + " " + user["lastname"];

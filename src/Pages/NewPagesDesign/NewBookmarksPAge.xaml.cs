@@ -57,7 +57,7 @@ namespace Dorrano.Pages.NewPagesDesign
 							int isexist = 0;
 							for (int i = 0; i < folders.Length; i++)
 							{
-								if (selectedfileTocopyorcut.foldername.Equals(folders[i].text))
+								if (folders[i].text.Equals(selectedfileTocopyorcut.foldername))
 								{
 									isexist = 1;
 									break;
@@ -811,7 +811,7 @@ namespace Dorrano.Pages.NewPagesDesign
 									int isexist = 0;
 									for (int i = 0; i < folders.Length; i++)
 									{
-										if (selectedfileTocopyorcut.foldername.Equals(folders[i].text))
+										if (folders[i].text.Equals(selectedfileTocopyorcut.foldername))
 										{
 											isexist = 1;
 											break;
