@@ -40,6 +40,7 @@ namespace Android
         readonly List<Request> requests = new List<Request>();
         readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
         readonly List<Page> shownPages = new List<Page>();
+        readonly ConditionalWeakTable<ScrollView, ScrollView> scrollViews = new ConditionalWeakTable<ScrollView, ScrollView>();
 
         class Request
         {
@@ -245,6 +246,7 @@ namespace Android
             }
             foreach (var page in chain)
             {
+                HookScrollViews(page);
                 SetPlatformEnabled(page);
                 RendererOf(page);
                 if (!shownPages.Contains(page))
@@ -253,6 +255,23 @@ namespace Android
                     page.SendAppearing();
                 }
             }
+        }
+
+        /// <summary>Scroll views on screen scroll when asked and say when they are done, as their
+        /// Android renderers do.</summary>
+        void HookScrollViews(Element e)
+        {
+            if (e is ScrollView scroll && !scrollViews.TryGetValue(scroll, out _))
+            {
+                scrollViews.Add(scroll, scroll);
+                ((IScrollViewController)scroll).ScrollToRequested += (sender, args) =>
+                {
+                    scroll.SetScrolledPosition(args.ScrollX, args.ScrollY);
+                    ((IScrollViewController)scroll).SendScrollFinished();
+                };
+            }
+            foreach (var child in ((IElementController)e).LogicalChildren.ToList())
+                HookScrollViews(child);
         }
 
         public IVisualElementRenderer RendererOf(VisualElement element)

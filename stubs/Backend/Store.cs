@@ -52,6 +52,19 @@ namespace Backend
                 ["DeleteMail"] = c => Mark(c, b => b["folder"] = 3, c["sendOrInbox"]),
                 ["DeleteDeletedMail"] = c => Mark(c, b => data["boxes"].AsArray().Remove(b), "3"),
                 ["sendForwardMail"] = SendMail,
+                ["lecturesSearch"] = c => Ok(Rows("lectures").Where(l => (int)l["user"] == c.User).Select(l => Lecture(l, c))),
+                ["publicLectureLoad"] = c => Ok(new { lsObjectCategory = Rows("referenceCategories"), lsContactSpeciality = Rows("specialities"), all = "All" }),
+                ["publicLectureSearch"] = c => Ok(Rows("lectures").Where(l => (string)l["public"] == "Y"
+                    && (c["catId"] == "-1" || l["CategoryID"].ToString() == c["catId"])
+                    && (c["specId"] == "-1" || l["SpecialityID"].ToString() == c["specId"])
+                    && ContactName(UserRow((int)l["user"])).Contains(c["author"], StringComparison.OrdinalIgnoreCase)).Select(l => Lecture(l, c))),
+                ["addupdaterelecture"] = AddUpdateLecture,
+                ["deletelecture"] = c => Remove("lectures", Rows("lectures").FirstOrDefault(l => (int)l["user"] == c.User && l["sessionid"].ToString() == c["sessionId"])),
+                ["addupdatereference"] = AddUpdateReference,
+                ["DeleteReference"] = c => Remove("references", Rows("references").FirstOrDefault(r => r["RefID"].ToString() == c["refId"])),
+                ["ChangeUserProfileInformationmobile"] = ChangeProfile,
+                ["ChangeProfileImagemobile"] = c => UserRow(c.User) is JsonObject u && c.Form.Files.GetFile("File") is { } file
+                    ? Ok(ImagePath(c, Set(u, "image", Keep(file)))) : Refuse("No picture was sent"),
                 ["getCategories"] = c => Ok(Rows("categories").OrderBy(r => (int)r["Ordering"]).Select(r => new
                 {
                     ID = (int)r["ID"],
@@ -304,6 +317,98 @@ namespace Backend
                 node["parent"] = target;
             }
             return Ok(null);
+        }
+
+        object Remove(string table, JsonObject row) =>
+            row != null && data[table].AsArray().Remove(row) ? Ok(null) : Refuse("Nothing to delete");
+
+        static JsonObject Set(JsonObject row, string field, JsonNode value)
+        {
+            row[field] = value;
+            return row;
+        }
+
+        object Lecture(JsonObject l, Call c) => new
+        {
+            title = (string)l["title"],
+            author = ContactName(UserRow((int)l["user"])),
+            category = Name("referenceCategories", "CategoryID", l["CategoryID"], "CategoryName"),
+            speciality = Name("specialities", "SpecialityID", l["SpecialityID"], "SpecialityName"),
+            publicecture = (string)l["public"] == "Y" ? "Yes" : "No",
+            approved = "1",
+            ppt = (string)l["file"],
+            creationdate = (string)l["creationdate"],
+            lecturePath = c.Root + "/dorraNoWebService/files/" + l["file"],
+            sessionid = l["sessionid"].ToString(),
+            notes = (string)l["notes"]
+        };
+
+        /// <summary>Adds a lecture, or with a sessionId edits the user's own; a file is required to add.</summary>
+        object AddUpdateLecture(Call c)
+        {
+            var file = c.Form.Files.GetFile("file");
+            var lecture = c["sessionId"] == "" ? null : Rows("lectures").FirstOrDefault(l => (int)l["user"] == c.User && l["sessionid"].ToString() == c["sessionId"]);
+            if (c["txttitle"] == "" || (lecture == null && (c["sessionId"] != "" || file == null)))
+                return Refuse("A title and a file are needed");
+            if (lecture == null)
+            {
+                lecture = new JsonObject
+                {
+                    ["sessionid"] = Rows("lectures").Select(l => (int)l["sessionid"]).DefaultIfEmpty(0).Max() + 1,
+                    ["user"] = c.User,
+                    ["creationdate"] = DateTime.Today.ToString("yyyy-MM-dd")
+                };
+                data["lectures"].AsArray().Add(lecture);
+            }
+            lecture["title"] = c["txttitle"];
+            lecture["notes"] = c["txtnodes"];
+            lecture["public"] = c["drppublic"] == "Y" ? "Y" : "N";
+            lecture["CategoryID"] = int.Parse(c["drpcateg"]);
+            lecture["SpecialityID"] = int.Parse(c["drpspec"]);
+            if (file != null)
+                lecture["file"] = Keep(file);
+            return Ok(null);
+        }
+
+        /// <summary>Adds a reference, or with a refId edits it; a file is required to add.</summary>
+        object AddUpdateReference(Call c)
+        {
+            var file = c.Form.Files.GetFile("file");
+            var reference = c["refId"] == "" ? null : Rows("references").FirstOrDefault(r => r["RefID"].ToString() == c["refId"]);
+            if (c["txttitleadd"] == "" || (reference == null && (c["refId"] != "" || file == null)))
+                return Refuse("A title and a file are needed");
+            if (reference == null)
+            {
+                reference = new JsonObject { ["RefID"] = Rows("references").Select(r => (int)r["RefID"]).DefaultIfEmpty(0).Max() + 1 };
+                data["references"].AsArray().Add(reference);
+            }
+            reference["title"] = c["txttitleadd"];
+            reference["notes"] = c["txtnodes"];
+            reference["provider"] = int.Parse(c["drpprovideradd"]);
+            reference["CategoryID"] = int.Parse(c["drpcateg"]);
+            reference["SpecialityID"] = int.Parse(c["drpspecadd"]);
+            if (file != null)
+                reference["file"] = Keep(file);
+            return Ok(null);
+        }
+
+        /// <summary>Changes the names and e-mail; with flagpassword 1 also the password, when the
+        /// current one is right and the new one is confirmed.</summary>
+        object ChangeProfile(Call c)
+        {
+            var user = UserRow(c.User);
+            if (user == null)
+                return Refuse("No such user");
+            if (c["flagpassword"] == "1")
+            {
+                if (c["currentpassword"] != (string)user["password"] || c["newpassword"] == "" || c["newpassword"] != c["confirmpassword"])
+                    return Refuse("The password was not changed");
+                user["password"] = c["newpassword"];
+            }
+            user["fristname"] = c["firstname"];
+            user["lastname"] = c["lastname"];
+            user["email"] = c["email"];
+            return Ok(new { });
         }
 
         static string ContactName(JsonObject user) => user["fristname"] + " " + user["lastname"];
