@@ -90,7 +90,7 @@ namespace Android
                     }));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, a) =>
                 {
-                    var choices = a.Buttons.Concat(new[] { a.Destruction, a.Cancel }).Where(b => b != null).ToList();
+                    var choices = a.Buttons.Concat(new[] { a.Destruction, a.Cancel }).Where(b => !string.IsNullOrEmpty(b)).ToList();
                     Ask($"ACTION SHEET: {a.Title} [{string.Join("/", choices)}]", s =>
                     {
                         var choice = choices.FirstOrDefault(b => Same(b, s));

@@ -1,5 +1,5 @@
-// Stand-in for Plugin.Media: the phone has no camera; the gallery asks the person for a picture
-// file's path. An empty answer is a cancel.
+// Stand-in for Plugin.Media: the camera and the gallery ask the person for a picture file's path.
+// An empty answer is a cancel.
 using System.IO;
 using System.Threading.Tasks;
 using Android;
@@ -32,15 +32,17 @@ namespace Plugin.Media.Abstractions
 
     public class Media
     {
-        public bool IsCameraAvailable => false;
-        public bool IsTakePhotoSupported => false;
+        public bool IsCameraAvailable => true;
+        public bool IsTakePhotoSupported => true;
         public bool IsPickPhotoSupported => true;
 
-        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Task.FromResult<MediaFile>(null);
+        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Ask("TAKE PHOTO");
 
-        public async Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
+        public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null) => Ask("PICK PHOTO");
+
+        static async Task<MediaFile> Ask(string what)
         {
-            var path = await Phone.Current.Ask("PICK PHOTO: answer with a picture file's path, or nothing to cancel");
+            var path = await Phone.Current.Ask(what + ": answer with a picture file's path, or nothing to cancel");
             return string.IsNullOrWhiteSpace(path) ? null : new MediaFile(path.Trim());
         }
     }
