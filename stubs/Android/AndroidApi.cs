@@ -107,7 +107,7 @@ namespace Android.Text
 namespace Android.Views
 {
     [Flags]
-    public enum GravityFlags { NoGravity = 0, Left = 3, Right = 5, Start = 0x800003, End = 0x800005 }
+    public enum GravityFlags { Left = 3 }
 
     public class ViewGroup : View
     {

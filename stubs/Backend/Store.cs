@@ -69,7 +69,6 @@ namespace Backend
                 {
                     ID = (int)r["ID"],
                     Name = (string)r["Name"],
-                    ParentID = 0,
                     Ordering = (int)r["Ordering"],
                     ImagePath = c.Root + "/dorraNoWebService/files/" + r["image"]
                 })),
@@ -335,8 +334,6 @@ namespace Backend
             category = Name("referenceCategories", "CategoryID", l["CategoryID"], "CategoryName"),
             speciality = Name("specialities", "SpecialityID", l["SpecialityID"], "SpecialityName"),
             publicecture = (string)l["public"] == "Y" ? "Yes" : "No",
-            approved = "1",
-            ppt = (string)l["file"],
             creationdate = (string)l["creationdate"],
             lecturePath = c.Root + "/dorraNoWebService/files/" + l["file"],
             sessionid = l["sessionid"].ToString(),

@@ -13,12 +13,10 @@ namespace Plugin.FilePicker.Abstractions
         {
             FilePath = filePath;
             FileName = Path.GetFileName(filePath);
-            DataArray = File.ReadAllBytes(filePath);
         }
 
         public string FileName { get; }
         public string FilePath { get; }
-        public byte[] DataArray { get; }
     }
 
     public class FilePicker

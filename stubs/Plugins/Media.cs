@@ -7,7 +7,7 @@ using Plugin.Media.Abstractions;
 
 namespace Plugin.Media.Abstractions
 {
-    public enum PhotoSize { Small, Medium, Large, Full }
+    public enum PhotoSize { Medium }
 
     public class PickMediaOptions
     {

@@ -10,7 +10,6 @@ namespace TEditor.Abstractions
 
     public class TEditorResponse
     {
-        public bool IsSave { get; set; }
         public string HTML { get; set; }
     }
 
@@ -19,7 +18,7 @@ namespace TEditor.Abstractions
         public async Task<TEditorResponse> ShowTEditor(string html, ToolbarBuilder toolbarBuilder = null)
         {
             var answer = await Phone.Current.Ask("EDITOR: " + html + " | answer with the new HTML, or nothing to keep it");
-            return new TEditorResponse { IsSave = answer.Length > 0, HTML = answer };
+            return new TEditorResponse { HTML = answer };
         }
     }
 }

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Enums
 {
-    public enum MoveAnimationOptions { Center, Left, Right, Top, Bottom }
+    public enum MoveAnimationOptions { Center }
 }
 
 namespace Rg.Plugins.Popup.Animations.Base

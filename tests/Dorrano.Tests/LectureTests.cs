@@ -8,8 +8,7 @@ namespace Dorrano.Tests
         [Fact]
         public void J10_my_lectures_are_added_opened_edited_and_deleted_and_public_ones_searched()
         {
-            var slides = Path.Combine(Directory.CreateTempSubdirectory().FullName, "slides.ppt");
-            File.WriteAllText(slides, "lecture slides");
+            var slides = PhoneSession.MakeFile("slides.ppt", "lecture slides");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap Lectures");
             app.WaitFor("Chest X-ray basics");

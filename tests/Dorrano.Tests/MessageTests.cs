@@ -35,8 +35,7 @@ namespace Dorrano.Tests
         [Fact]
         public void J7_a_new_mail_goes_to_the_users_and_groups_typed_with_its_body_and_file()
         {
-            var file = Path.Combine(Directory.CreateTempSubdirectory().FullName, "notes.txt");
-            File.WriteAllText(file, "my notes");
+            var file = PhoneSession.MakeFile("notes.txt", "my notes");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap Messages", "tap New mail", "type search_entry nour", "tap Nour Newbie",
                 "type search_entry Radio", "tap Radiologists (Group)", "type txtsubject Hello team",

@@ -49,6 +49,14 @@ namespace Dorrano.Tests
             return this;
         }
 
+        /// <summary>A file of the test's own, for the person to pick.</summary>
+        public static string MakeFile(string name, string text)
+        {
+            var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
         public PhoneSession Restart()
         {
             Do("quit");

@@ -8,8 +8,7 @@ namespace Dorrano.Tests
         [Fact]
         public void J12_profile_changes_names_email_password_and_picture()
         {
-            var picture = Path.Combine(Directory.CreateTempSubdirectory().FullName, "me.png");
-            File.WriteAllText(picture, "picture bytes");
+            var picture = PhoneSession.MakeFile("me.png", "picture bytes");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap open_master", "tap My Profile");
             app.WaitFor("#Entry_firstname \"Dana\"");

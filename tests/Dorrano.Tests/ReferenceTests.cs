@@ -8,8 +8,7 @@ namespace Dorrano.Tests
         [Fact]
         public void J11_references_page_search_add_edit_delete_and_open()
         {
-            var paper = Path.Combine(Directory.CreateTempSubdirectory().FullName, "paper.pdf");
-            File.WriteAllText(paper, "a paper");
+            var paper = PhoneSession.MakeFile("paper.pdf", "a paper");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap open_master", "tap References");
             // Page 1 holds 10 rows; the rest come as the last row appears.
