@@ -10,6 +10,7 @@ namespace Dorrano.CustomLayouts
         public string foldername { get; set; }
         public int isfolder { get; set; }
         public int objectid { get; set; }
+        public int caseid { get; set; }
         public bool isopen { get; set; }
         public string parentid { get; set; }
         public bool haschild { get; set; }

@@ -117,11 +117,10 @@ namespace Backend
 
         JsonObject Case(int id) => Rows("cases").FirstOrDefault(c => (int)c["objectID"] == id);
 
-        /// <summary>The case page, for a case id or for the id of a study bookmark of it.</summary>
+        /// <summary>The case page, for a case id.</summary>
         public string CaseHtml(string id)
         {
-            var bookmark = Rows("bookmarks").FirstOrDefault(n => n["id"].ToString() == id && (string)n["type"] == "0");
-            var shown = Case(int.TryParse(id, out var number) ? number : 0) ?? (bookmark == null ? null : Case((int)bookmark["ObjectID"]));
+            var shown = Case(int.TryParse(id, out var number) ? number : 0);
             return shown == null ? "no such case" : WebUtility.HtmlEncode($"{shown["System"]} / {shown["Pathology"]} / {shown["Diagnosis"]}");
         }
 

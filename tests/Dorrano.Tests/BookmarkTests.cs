@@ -31,6 +31,10 @@ namespace Dorrano.Tests
 
             app.Do("tap Pneumonia");
             app.WaitFor("Viewer.aspx?viewer=Classify&studyId=101&pid=administrator");
+
+            // The pasted copy of a study opens its case, not its bookmark's id.
+            app.Do("back", "long Glioma", "tap deletefolder", "answer Yes", "tap Exams", "tap Glioma");
+            app.WaitFor("Viewer.aspx?viewer=Classify&studyId=102&pid=administrator");
         }
     }
 }

@@ -328,6 +328,7 @@ namespace Dorrano.Pages.NewPagesDesign
 					objectsframe2.isfolder = 0;
 					objectsframe2.objectid = Convert.ToInt32(studies[i].id);
 					objectsframe2.stac_num = Convert.ToInt32(studies[i].id);
+					objectsframe2.caseid = studies[i].ObjectID;
 
 
 					objectsframe2.LongPressActivated += Parent_obj_LongPressActivated;
@@ -418,6 +419,7 @@ namespace Dorrano.Pages.NewPagesDesign
 
 					objectsframe2.objectid = Convert.ToInt32(studies[i].id);
 					objectsframe2.stac_num = Convert.ToInt32(studies[i].id);
+					objectsframe2.caseid = studies[i].ObjectID;
 
 					StackLayout viewerslayout = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
 					viewerslayout.Children.Add(objectsframe2);
@@ -448,7 +450,7 @@ namespace Dorrano.Pages.NewPagesDesign
 				{
 					WebView webview = new WebView
 					{
-						Source = new Uri("http://" + global::Dorrano.Data.SharedPrefrencePackage.SharedPrefrenses.getAddress() + "/dorraNo/Viewer.aspx?viewer=Classify&studyId=" + customStackframe.objectid + "&pid=administrator")
+						Source = new Uri("http://" + global::Dorrano.Data.SharedPrefrencePackage.SharedPrefrenses.getAddress() + "/dorraNo/Viewer.aspx?viewer=Classify&studyId=" + customStackframe.caseid + "&pid=administrator")
 					};
 					ContentPage viewpage = new ContentPage { Content = webview };
 					if (Device.RuntimePlatform == Device.Android)
