@@ -41,6 +41,13 @@ namespace Dorrano.Tests
             Assert.DoesNotContain("Private notes", found);
             app.Do("tap Advanced Search", "type Author_entry ", "pick picker_lsobjectcategories Books", "tap Search");
             Assert.DoesNotContain("Brain tumours", app.WaitFor("Chest X-ray basics"));
+
+            // A lecture added after the list was empty is listed at once.
+            app.Do("tap mylec_text", "tap Chest X-ray basics", "tap Delete", "answer Ok");
+            app.WaitFor("No result found");
+            app.Do("tap add_lecture", "type title_entry Elbow ultrasound", "pick category_picker Articles",
+                "pick specialty_picker Chest imaging", "tap attach_file_label", $"answer {slides}", "tap Add");
+            Assert.DoesNotContain("No result found", app.WaitFor("Label \"Elbow ultrasound\""));
         }
     }
 }

@@ -69,8 +69,8 @@ namespace Dorrano.Pages.DetailsPages
             }
             else
             {
-                // Nothing sets these back to visible, so once the list has been empty it stays
-                // hidden even after new lectures arrive.
+                noresult_label.IsVisible = false;
+                lecture_list.IsVisible = true;
                 lecture_list.ItemsSource = lectureResults;
 
             }
