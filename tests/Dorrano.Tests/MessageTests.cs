@@ -26,9 +26,12 @@ namespace Dorrano.Tests
             app.Do("back", "tap Delete", "answer Ok");
             Assert.Contains("Deleted successfully", app.Phone.Toasts);
 
-            app.Do("back", "tap Home", "tap Messages", "tap Deleted");
-            app.WaitFor("Deleted (2)");
-            app.Do("tap Old news", "tap Delete", "answer Ok", "back", "tap Home", "tap Messages", "tap Deleted");
+            // Within one visit, each tab shows its folder's current count and all of its mails.
+            app.Do("back", "tap Deleted");
+            Assert.Contains("Label \"Old news\"", app.WaitFor("Deleted (2)"));
+            app.Do("tap Inbox");
+            Assert.DoesNotContain("Label \"Chest case\"", app.WaitFor("Inbox (0)"));
+            app.Do("tap Deleted", "tap Old news", "tap Delete", "answer Ok", "back", "tap Inbox", "tap Deleted");
             app.WaitFor("Deleted (1)");
         }
 
@@ -42,7 +45,9 @@ namespace Dorrano.Tests
                 "tap messag_layout", "answer <p>Hello <b>all</b></p>", "tap attach_file_layout", $"answer {file}", "tap SEND");
             Assert.Contains("Sent successfully", app.Phone.Toasts);
 
-            app.Do("back", "tap Home", "tap Messages");
+            app.Do("back", "tap Sent");
+            Assert.Contains("Label \"Meeting\"", app.WaitFor("Sent (2)"));
+            app.Do("tap Inbox");
             app.WaitFor("Inbox (2)");
             app.Do("tap Hello team");
             var viewer = app.WaitFor("#message_view \"Hello all\"");

@@ -43,6 +43,7 @@ namespace Dorrano.Pages.NewPagesDesign
                     // The folder list is replaced only after the highlight animation finishes, so
                     // the old list stays visible during the switch.
                     main_layout.Children.Clear();
+                    getcounts();
                     main_layout.Children.Add(new InboxMailPage(0, inboxcount, mainDetailPage).Content);
 
                 }
@@ -59,6 +60,7 @@ namespace Dorrano.Pages.NewPagesDesign
                     selected_item = new Data.NewMasterDetailsItemsClass(sent_layout, sent_text, sentline_layout);
                     await handleupdateview(selected_item);
                     main_layout.Children.Clear();
+                    getcounts();
                     main_layout.Children.Add(new InboxMailPage(1, sentcount, mainDetailPage).Content);
                 }
 
@@ -76,6 +78,7 @@ namespace Dorrano.Pages.NewPagesDesign
                     main_layout.Children.Clear();
                     // The deleted folder uses 3, not 2, matching the "id" sent for "Deleted Items"
                     // in getcounts; currentpage stays 2 because it only tracks the tab.
+                    getcounts();
                     main_layout.Children.Add(new InboxMailPage(3, deletedcount, mainDetailPage).Content);
                 }
 
@@ -84,7 +87,7 @@ namespace Dorrano.Pages.NewPagesDesign
         }
 
         /// <summary>
-        /// Runs three backend requests in a row on the constructor's thread; the "id" values 0, 1
+        /// Runs three backend requests in a row on the main thread; the "id" values 0, 1
         /// and 3 are the folder numbers also passed to InboxMailPage.
         /// </summary>
         private void getcounts()
