@@ -20,7 +20,6 @@ namespace Android.Content.Res
     public class DisplayMetrics
     {
         public int WidthPixels { get; set; } = 1080;
-        public int HeightPixels { get; set; } = 1920;
         public float Density { get; set; } = 2.625f;
     }
 
@@ -152,15 +151,11 @@ namespace Android.Views
         /// <summary>A finger held on the view.</summary>
         public bool PerformLongClick()
         {
-            LongClick?.Invoke(this, new LongClickEventArgs(true));
+            LongClick?.Invoke(this, new LongClickEventArgs());
             return LongClick != null;
         }
 
-        public class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled) { Handled = handled; }
-            public bool Handled { get; set; }
-        }
+        public class LongClickEventArgs : EventArgs { }
     }
 
     public class Window

@@ -32,14 +32,12 @@ namespace Xamarin.Forms.Platform.Android
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        public ElementChangedEventArgs(TElement oldElement)
         {
             OldElement = oldElement;
-            NewElement = newElement;
         }
 
         public TElement OldElement { get; }
-        public TElement NewElement { get; }
     }
 
     public class VisualElementRenderer<TElement> : ViewGroup, IVisualElementRenderer where TElement : VisualElement
@@ -54,7 +52,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             var old = Element;
             Element = (TElement)element;
-            OnElementChanged(new ElementChangedEventArgs<TElement>(old, Element));
+            OnElementChanged(new ElementChangedEventArgs<TElement>(old));
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
