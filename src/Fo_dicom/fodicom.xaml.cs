@@ -35,12 +35,10 @@ namespace Dorrano.Fo_dicom
                 var dicomImage = new DicomImage(dicomFile.Dataset);
                 // Only frame 0 is rendered; later frames of a multi-frame file are not shown.
                 var b = dicomImage.RenderImage(0).As<byte[]>() as byte[];
-                System.IO.MemoryStream ms = new System.IO.MemoryStream(b);
-                // The same stream is returned every time the image source is read, so it is not
-                // rewound for a second load.
+                // A new stream over the rendered bytes is returned every time the image source is read.
                 ImageSource imageSource = ImageSource.FromStream(() =>
                 {
-                    return ms;
+                    return new System.IO.MemoryStream(b);
                 });
 
                 renderimage.Source = imageSource;

@@ -10,6 +10,10 @@ namespace Dorrano.Tests
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap Library");
             Assert.Contains("Label \"Abdomen\"", app.WaitFor("Brain"));
+            // Brain has 11 cases: the 11th comes as the last row of the first page appears.
+            app.Do("tap Brain");
+            app.WaitFor("Label \"Glioblastoma\"");
+            app.Do("back", "tap Library");
             app.Do("tap Chest");
             var results = app.WaitFor("Hamartoma");
             Assert.Contains("Pneumonia", results);

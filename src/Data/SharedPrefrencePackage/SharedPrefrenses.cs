@@ -338,6 +338,21 @@ namespace Dorrano.Data.SharedPrefrencePackage
             Application.Current.Properties.Remove(aggrementflag);
             return 1;
         }
+        public static void SetsubcategoryselectedItems(string selectedIDs)
+        {
+            Application.Current.Properties[selectedsubcategory] = selectedIDs;
+        }
+        public static string getsubcategoryselectedItems()
+        {
+            if (Application.Current.Properties.ContainsKey(selectedsubcategory))
+            {
+                return Application.Current.Properties[selectedsubcategory] as string;
+            }
+            else
+            {
+                return "";
+            }
+        }
         public static void SetsubcategoryselectedItemsId(string selectedIDs)
         {
             Application.Current.Properties[selectedsubcategoryid] = selectedIDs ;
@@ -347,6 +362,21 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(selectedsubcategoryid))
             {
                 return Application.Current.Properties[selectedsubcategoryid] as string;
+            }
+            else
+            {
+                return "";
+            }
+        }
+        public static void SetmodailityselectedItems(string selectedIDs)
+        {
+            Application.Current.Properties[selectedmodability] = selectedIDs;
+        }
+        public static string getmodailityselectedItems()
+        {
+            if (Application.Current.Properties.ContainsKey(selectedmodability))
+            {
+                return Application.Current.Properties[selectedmodability] as string;
             }
             else
             {

@@ -63,9 +63,9 @@ namespace Dorrano.Pages.DetailsPages
                             }
                         }
                         // Reached for names that do not match and for names that are already
-                        // selected. While open_path is set, those rows are still added, so the
-                        // list can contain selected items as well.
-                        if (open_path)
+                        // selected. While open_path is set and no text is typed, the names that
+                        // are not selected are still added, so the list shows every pathology.
+                        if (open_path && newtext.Trim().Equals("") && !iscontainitem(List_selectedCategory, null, AllCriterias.subcategorylst[i].SubCategoryName))
                         {
                             var pathology = new CustomStackLayout(AllCriterias.subcategorylst[i].SubCategoryID.ToString(), AllCriterias.subcategorylst[i].SubCategoryName);
                             var pathologytext = new Label { Text = AllCriterias.subcategorylst[i].SubCategoryName };
@@ -119,9 +119,9 @@ namespace Dorrano.Pages.DetailsPages
                             continue;
                         }
                     }
-                    // Same rule as the pathology branch: while open_moda is set, non-matching rows
-                    // and already-selected rows are still listed.
-                    if (open_moda)
+                    // Same rule as the pathology branch: while open_moda is set and no text is
+                    // typed, every modality that is not selected is listed.
+                    if (open_moda && newtext.Trim().Equals("") && !iscontainitem(List_selectedModality, null, AllCriterias.modalitylst[i].ModalityName))
                     {
                         var modality = new CustomStackLayout(AllCriterias.modalitylst[i].ModalityID.ToString(), AllCriterias.modalitylst[i].ModalityName);
                         var modalitytext = new Label { Text = AllCriterias.modalitylst[i].ModalityName };
@@ -335,15 +335,15 @@ namespace Dorrano.Pages.DetailsPages
         {
             
            List_selectedModality.Clear();
+            selected_modality_layout.Children.Clear();
 
         string[] sperator = selected_modality.Split(',');
             for (int i =0;i<sperator.Length;i++)
             {
                 string[] modalityinfo = sperator[i].Split('+');
 
-                // The tags built here get no label and no cancel image inside the stack, so the
-                // text and image2 created below never appear in them.
-                var modalitystack = new CustomStackLayout(modalityinfo[0],modalityinfo[1]);
+                // Each tag holds its label and a cancel image that removes it, as a picked tag does.
+                var modalitystack = new CustomStackLayout(modalityinfo[0],modalityinfo[1]) { Orientation = StackOrientation.Horizontal };
                 var text = new Label { Text = (modalitystack.foldername), TextColor = Color.Black };
 
                 var image2 = new Image
@@ -353,6 +353,11 @@ namespace Dorrano.Pages.DetailsPages
                     WidthRequest = 14,
                     Source = "cancelblack.png"
                 };
+                TapGestureRecognizer tgr_cancel = new TapGestureRecognizer();
+                tgr_cancel.Tapped += Tgr_cancel_image_Tapped;
+                image2.GestureRecognizers.Add(tgr_cancel);
+                modalitystack.Children.Add(text);
+                modalitystack.Children.Add(image2);
                 List_selectedModality.Add(modalitystack);
                 Frame modalityframe = new Frame
                 {
@@ -581,7 +586,7 @@ namespace Dorrano.Pages.DetailsPages
             result_search_list.IsVisible = true;
             // With more results than reminder, only the first page returned by PagingClass.paging
             // is shown, from startindex to endindex inclusive. The remaining pages are kept in
-            // pagedescriptions.
+            // pagedescriptions and added as the last shown row appears.
             if (searchresult.Length > reminder)
             {
                 pagedescriptions = PagingClass.paging(searchresult.Length,reminder);
@@ -594,6 +599,7 @@ namespace Dorrano.Pages.DetailsPages
 
 
                 result_search_list.ItemsSource = items;
+                page_num = 1;
             }
             else
             {

@@ -51,6 +51,7 @@ namespace Dorrano.Pages.DetailsPages
             };
             close_search_layout.GestureRecognizers.Add(tgr2);
             result_search_list.ItemTapped += Result_search_list_ItemTapped;
+            result_search_list.ItemAppearing += Result_search_list_ItemAppearing;
             getdata();
             initialize();
             TapGestureRecognizer tgpathology = new TapGestureRecognizer();
@@ -150,22 +151,24 @@ namespace Dorrano.Pages.DetailsPages
             AllCriterias = GetDataFromBackend.getlibrarycriteria(categoryId);
             if (AllCriterias.subcategorylst.Length != 0)
             {
-                SharedPrefrenses.SetsubcategoryselectedItemsId(AllCriterias.subcategorylst[0].SubCategoryName);
-                SharedPrefrenses.SetmodailityselectedItemsID(AllCriterias.modalitylst[0].ModalityName);
+                SharedPrefrenses.SetsubcategoryselectedItems(AllCriterias.subcategorylst[0].SubCategoryName);
+                SharedPrefrenses.SetmodailityselectedItems(AllCriterias.modalitylst[0].ModalityName);
             }
 
         }
         void Result_search_list_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
             var item = e.Item as SearchResult;
+            // A result of one page is shown as the array itself; a longer one as the list of the pages shown so far.
+            var shown = result_search_list.ItemsSource as List<SearchResult>;
 
-            if (searchresult.Length > 0)
+            if (searchresult.Length > 0 && shown != null)
             {
-                if (item == searchresult[(searchresult.Length - 1)])
+                if (item == shown[(shown.Count - 1)])
                 {
                     if (page_num < pagedescriptions.Count)
                     {
-                        List<SearchResult> last_page = new List<SearchResult>();
+                        List<SearchResult> last_page = new List<SearchResult>(shown);
                         for (int i = pagedescriptions[page_num].startindex; i <= pagedescriptions[page_num].endindex; i++)
                         {
                             last_page.Add(searchresult[i]);

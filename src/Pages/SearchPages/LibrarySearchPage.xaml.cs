@@ -12,6 +12,7 @@ namespace Dorrano.Pages.SearchPages
     public partial class LibrarySearchPage : ContentPage
     {
         Checkbox[] checkbox;
+        Checkbox[] allboxes;
         string cat_name = "";
         Subcategorylst[] subcategorylst;
         Modalitylst[] modalitylst;
@@ -33,6 +34,16 @@ namespace Dorrano.Pages.SearchPages
             this.users = users;
             this.groups = groups;
             setData(subcategorylst, modalitylst, users, groups);
+            allboxes = checkbox;
+        }
+
+        /// <summary>
+        /// True when text is a whole entry of the summary, whose entries end with " , "; the "All"
+        /// label stands alone.
+        /// </summary>
+        static bool islisted(string summary, string text)
+        {
+            return (" , " + summary + " , ").Contains(" , " + text + " , ");
         }
 
         /// <summary>
@@ -46,8 +57,7 @@ namespace Dorrano.Pages.SearchPages
             {
                 modabilitylst_container.IsVisible = true;
                 // The checkbox array is replaced on every call, including calls from search with a
-                // filtered subset; later saves and the "All" handling only see the boxes currently
-                // shown.
+                // filtered subset; allboxes keeps the constructor's full set for the saves.
                 checkbox = new Checkbox[subcategorylst.Length];
                 for (int i = 0; i <= subcategorylst.Length - 1; i++)
                 {
@@ -58,9 +68,9 @@ namespace Dorrano.Pages.SearchPages
                         Checked = false
 
                     };
-                    // Restored state is matched by display text against the saved string, not by
+                    // Restored state is matched by display text against the saved labels, not by
                     // ID; two items with the same text are restored together.
-                    if (SharedPrefrenses.getubcategoryselectedItemsID().Contains(checkbox[i].Text.ToString()))
+                    if (islisted(SharedPrefrenses.getsubcategoryselectedItems(), checkbox[i].Text.ToString()))
                     {
                         checkbox[i].Checked = true;
 
@@ -70,7 +80,7 @@ namespace Dorrano.Pages.SearchPages
                         {
                             selected_items.Text = checkbox[i].Text.ToString();
                         }
-                        else if (!selected_items.Text.Contains(checkbox[i].Text.ToString()))
+                        else if (!islisted(selected_items.Text, checkbox[i].Text.ToString()))
                         {
                             selected_items.Text += checkbox[i].Text.ToString() + " , ";
                         }
@@ -94,14 +104,14 @@ namespace Dorrano.Pages.SearchPages
                         Checked = false
 
                     };
-                    if (SharedPrefrenses.getmodailityselectedItemsID().Contains(checkbox[i].Text.ToString()))
+                    if (islisted(SharedPrefrenses.getmodailityselectedItems(), checkbox[i].Text.ToString()))
                     {
                         checkbox[i].Checked = true;
                         if (checkbox[i].ID.Equals("-1"))
                         {
                             selected_items.Text = checkbox[i].Text.ToString();
                         }
-                        else if (!selected_items.Text.Contains(checkbox[i].Text.ToString()))
+                        else if (!islisted(selected_items.Text, checkbox[i].Text.ToString()))
                         {
                             selected_items.Text += checkbox[i].Text.ToString() + " , ";
                         }
@@ -125,14 +135,14 @@ namespace Dorrano.Pages.SearchPages
                         Checked = false
 
                     };
-                    if (SharedPrefrenses.getusersselectedItems().Contains(checkbox[i].Text.ToString()))
+                    if (islisted(SharedPrefrenses.getusersselectedItems(), checkbox[i].Text.ToString()))
                     {
                         checkbox[i].Checked = true;
                         if (checkbox[i].ID.Equals("-1"))
                         {
                             selected_items.Text = checkbox[i].Text.ToString();
                         }
-                        else if (!selected_items.Text.Contains(checkbox[i].Text.ToString()))
+                        else if (!islisted(selected_items.Text, checkbox[i].Text.ToString()))
                         {
                             selected_items.Text += checkbox[i].Text.ToString() + " , ";
                         }
@@ -155,14 +165,14 @@ namespace Dorrano.Pages.SearchPages
                         Checked = false
 
                     };
-                    if (SharedPrefrenses.getgroupsselectedItems().Contains(checkbox[i].Text.ToString()))
+                    if (islisted(SharedPrefrenses.getgroupsselectedItems(), checkbox[i].Text.ToString()))
                     {
                         checkbox[i].Checked = true;
                         if (checkbox[i].ID.Equals("-1"))
                         {
                             selected_items.Text = checkbox[i].Text.ToString();
                         }
-                        else if (!selected_items.Text.Contains(checkbox[i].Text.ToString()))
+                        else if (!islisted(selected_items.Text, checkbox[i].Text.ToString()))
                         {
                             selected_items.Text += checkbox[i].Text.ToString() + " , ";
                         }
@@ -181,11 +191,12 @@ namespace Dorrano.Pages.SearchPages
             {
                 if (checkbox_item.ID.Equals("-1"))
                 {
-                    // Rebuilds from index 1, which relies on the "All" box (ID "-1") being first
-                    // in the current array; after a search filter, index 0 may be a different item
-                    // and is left untouched.
-                    for (int i = 1; i <= checkbox.Length - 1; i++)
+                    // Unticks every other box in the current array, wherever the "All" box (ID
+                    // "-1") stands in it after a search filter.
+                    for (int i = 0; i <= checkbox.Length - 1; i++)
                     {
+                        if (checkbox[i] == checkbox_item)
+                            continue;
                         // Handlers are detached before unchecking so the programmatic change does
                         // not re-enter this method and edit selected_items or save once per box.
                         checkbox[i].CheckedChanged -= PathologyCheckbox_CheckedChanged;
@@ -193,24 +204,27 @@ namespace Dorrano.Pages.SearchPages
                         checkbox[i].CheckedChanged += PathologyCheckbox_CheckedChanged;
                     }
                     selected_items.Text = "";
-                    // Selecting "All" replaces the whole summary with index 0's text, so the
-                    // summary shows only the "All" label.
-                    selected_items.Text = checkbox[0].Text.ToString();
+                    // Selecting "All" replaces the whole summary with its text, so the summary
+                    // shows only the "All" label.
+                    selected_items.Text = checkbox_item.Text.ToString();
                 }
                 else
                 {
                     var selectedText = selected_items.Text != null ? selected_items.Text.ToString() : "";
-                    // The summary is matched on the literal text "All", not on an ID; any item
-                    // whose name contains "All" also takes this path and resets the summary to
-                    // just this item.
-                    if (selectedText.Contains("All"))
+                    // The summary is matched on the literal text "All", not on an ID: a summary
+                    // that is just the "All" label is reset to this item.
+                    if (selectedText.Equals("All"))
                     {
                         selected_items.Text = checkbox_item.Text.ToString() + " , ";
-                        // Clearing index 0 is done with the handler detached, so the summary set
-                        // above is not altered by the uncheck of "All".
-                        checkbox[0].CheckedChanged -= PathologyCheckbox_CheckedChanged;
-                        checkbox[0].Checked = false;
-                        checkbox[0].CheckedChanged += PathologyCheckbox_CheckedChanged;
+                        // Clearing the "All" box, if the filter shows it, is done with the handler
+                        // detached, so the summary set above is not altered by its uncheck.
+                        var allbox = Array.Find(checkbox, c => c.ID.Equals("-1"));
+                        if (allbox != null)
+                        {
+                            allbox.CheckedChanged -= PathologyCheckbox_CheckedChanged;
+                            allbox.Checked = false;
+                            allbox.CheckedChanged += PathologyCheckbox_CheckedChanged;
+                        }
                     }
                     else
                     {
@@ -229,9 +243,9 @@ namespace Dorrano.Pages.SearchPages
                 }
                 else
                 {
-                    // Replace removes every occurrence of "Text , ", so one item's label that ends
-                    // another item's label is also cut from the summary.
-                    selected_items.Text = selected_items.Text.ToString().Replace(checkbox_item.Text.ToString() + " , ", "");
+                    // Only whole entries "Text , " are removed, so a label that ends another
+                    // item's label leaves that label whole.
+                    selected_items.Text = (" , " + selected_items.Text.ToString()).Replace(" , " + checkbox_item.Text.ToString() + " , ", " , ").Substring(3);
                 }
 
             }
@@ -256,13 +270,14 @@ namespace Dorrano.Pages.SearchPages
         void savedata_shared()
         {
             var selectedCheckId = "";
-            // Only the boxes currently in the array are counted, so saving while a search filter
-            // is active records only the checked visible items.
-            for (int i = 0; i <= checkbox.Length - 1; i++)
+            // Every item of the page is counted: a shown box by its tick, an item that a search
+            // filter hides by its label in the summary.
+            for (int i = 0; i <= allboxes.Length - 1; i++)
             {
-                if (checkbox[i].Checked == true)
+                var shown = Array.Find(checkbox, c => c.ID.Equals(allboxes[i].ID));
+                if (shown != null ? shown.Checked == true : islisted(selected_items.Text, allboxes[i].Text))
                 {
-                    selectedCheckId += checkbox[i].ID + ",";
+                    selectedCheckId += allboxes[i].ID + ",";
                 }
 
             }
@@ -270,9 +285,8 @@ namespace Dorrano.Pages.SearchPages
             // setting.
             if (cat_name.Equals("Pathology"))
             {
-                // Both calls write to the same setting, so the second one, the ID list, is what
-                // remains stored.
-                SharedPrefrenses.SetsubcategoryselectedItemsId(selected_items.Text.ToString());
+                // The labels and the ID list are kept in settings of their own.
+                SharedPrefrenses.SetsubcategoryselectedItems(selected_items.Text.ToString());
                 SharedPrefrenses.SetsubcategoryselectedItemsId(selectedCheckId);
             }
 
@@ -309,9 +323,8 @@ namespace Dorrano.Pages.SearchPages
             else
             {
 
-                // As with Pathology, the second write to the same setting leaves only the ID list
-                // stored.
-                SharedPrefrenses.SetmodailityselectedItemsID(selected_items.Text.ToString());
+                // As with Pathology, the labels and the ID list are kept apart.
+                SharedPrefrenses.SetmodailityselectedItems(selected_items.Text.ToString());
                 SharedPrefrenses.SetmodailityselectedItemsID(selectedCheckId);
             }
 
