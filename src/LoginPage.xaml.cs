@@ -155,6 +155,9 @@ namespace Dorrano
         private  async void Addresses_list_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             AdressesConnection value = (AdressesConnection)(e.SelectedItem);
+            // Resetting ItemsSource below clears the selection, which raises this again with no item.
+            if (value == null)
+                return;
             DependencyService.Get<InterfaceToast>().ShowMessage("Work on " + value.addressName);
             temp_address_id = value.id.ToString();
             temp_address = value.address;

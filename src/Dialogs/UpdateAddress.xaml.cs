@@ -219,7 +219,7 @@ namespace Dorrano.Dialogs
                     // An empty part, as in "1..2.3", makes Parse throw, which is reported as not
                     // an IP.
                     temp = int.Parse(strOctet);
-                    if (temp > MAXVALUE)
+                    if (temp > MAXVALUE || temp < 0)
                         return false;
                 }
                 catch (Exception e)

@@ -144,9 +144,13 @@ namespace Dorrano.Interfaces
                 return null;
             }
             LoginResponce loginResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new LoginResponce());
-            SharedPrefrenses.setagreementflag(loginResponce.data.user.AgreementFlage);
-            SharedPrefrenses.setabout(loginResponce.data.configuration.AboutURL);
-            SharedPrefrenses.setterms(loginResponce.data.configuration.TermsConditionsURL);
+            // A refused login carries no data.
+            if (loginResponce.status.Equals("1"))
+            {
+                SharedPrefrenses.setagreementflag(loginResponce.data.user.AgreementFlage);
+                SharedPrefrenses.setabout(loginResponce.data.configuration.AboutURL);
+                SharedPrefrenses.setterms(loginResponce.data.configuration.TermsConditionsURL);
+            }
             return loginResponce;
         }
         public static string getItemCount(NameValueCollection nameValueCollection)
@@ -196,8 +200,8 @@ namespace Dorrano.Interfaces
 
         public static async System.Threading.Tasks.Task<UploadImageResponce> uploaduserImage(String path)
         {
-            var httpClient = new HttpClient();
-            var formData = new MultipartFormDataContent();
+            using var httpClient = new HttpClient();
+            using var formData = new MultipartFormDataContent();
             var name = new ByteArrayContent(System.IO.File.ReadAllBytes(path));
             var userid = new StringContent(SharedPrefrenses.GetUserId());
             formData.Add(name, "File", path);
@@ -478,7 +482,7 @@ namespace Dorrano.Interfaces
         public static UserData getuserInfo()
         {
             NameValueCollection value = new NameValueCollection();
-            value.Add("userId", "1");
+            value.Add("userId", SharedPrefrenses.GetUserId());
 
             var responce = sendRequest(value, "getuserInfo");
             try
@@ -512,8 +516,8 @@ namespace Dorrano.Interfaces
 
             }
             catch (Exception e) { }
-            var httpClient = new HttpClient();
-            var formData = new MultipartFormDataContent();
+            using var httpClient = new HttpClient();
+            using var formData = new MultipartFormDataContent();
             var userid = new StringContent(SharedPrefrenses.GetUserId());
 
             var subject1 = new StringContent(subject);
@@ -761,8 +765,8 @@ namespace Dorrano.Interfaces
         public static async System.Threading.Tasks.Task addupdatereference(String txttitleadd, String txtnodes,
                 String drpprovideradd, String drpcateg, String drpspecadd, String refId, String filepath)
         {
-            var httpClient = new HttpClient();
-            var formData = new MultipartFormDataContent();
+            using var httpClient = new HttpClient();
+            using var formData = new MultipartFormDataContent();
             var currentUser = new StringContent(SharedPrefrenses.GetUserId());
 
             var txttitleadd1 = new StringContent(txttitleadd);
@@ -873,8 +877,8 @@ namespace Dorrano.Interfaces
                 String drppublic, String drpcateg, String drpspec, String sessionId,
             String filepath, int isupdate)
         {
-            var httpClient = new HttpClient();
-            var formData = new MultipartFormDataContent();
+            using var httpClient = new HttpClient();
+            using var formData = new MultipartFormDataContent();
             var userId = new StringContent(SharedPrefrenses.GetUserId());
 
             var txttitleadd1 = new StringContent(txttitle);
@@ -921,9 +925,13 @@ namespace Dorrano.Interfaces
 
                 }
             }
-            catch
+            catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
             {
                 DependencyService.Get<InterfaceToast>().ShowMessage("Can not access file please choose another one");
+            }
+            catch
+            {
+                DependencyService.Get<InterfaceToast>().ShowMessage("Some error happen");
             }
         }
 

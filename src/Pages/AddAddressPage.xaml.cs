@@ -260,6 +260,9 @@ namespace Dorrano.Pages
             
 
             int dotCount = ip.Count(x => x == '.');
+            // Each part holds one to three digits and is at most 255.
+            if (ip.Split('.').Any(part => part.Length == 0 || part.Length > 3 || int.Parse(part) > 255))
+                return false;
             if (dotCount == 3)
             {
                 return true;

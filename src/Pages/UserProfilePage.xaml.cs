@@ -176,7 +176,10 @@ namespace Dorrano.Pages
                 nvc.Add("email", Entry_email.Text.ToString());
                 nvc.Add("flagpassword", "0");
                 LoginResponce updateResponce = GetDataFromBackend.UpdateUserInformation(nvc);
-                if (updateResponce.status.Equals("1"))
+                // A refused update comes back as null.
+                if (updateResponce == null)
+                    DependencyService.Get<InterfaceToast>().ShowMessage("Some error happen");
+                else if (updateResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Your Update is Done ");
                     // Logs in again with the stored credentials and caches the returned user data,
@@ -222,7 +225,9 @@ namespace Dorrano.Pages
                     nvc.Add("newpassword", Entry_newpassword.Text.ToString());
                     nvc.Add("confirmpassword", Entry_confirmpassword.Text.ToString());
                     responceupdate = GetDataFromBackend.UpdateUserInformation(nvc);
-                    if (responceupdate.status.Equals("1"))
+                    if (responceupdate == null)
+                        DependencyService.Get<InterfaceToast>().ShowMessage("Some error happen");
+                    else if (responceupdate.status.Equals("1"))
                     {
                         DependencyService.Get<InterfaceToast>().ShowMessage("Your update is done ");
                         // Logs in again with the new password so the stored account data and
@@ -303,16 +308,17 @@ namespace Dorrano.Pages
                 return;
             }
             // A fixed name is passed with each capture. The new file replaces any earlier pick
-            // held in file.
-            file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+            // held in file; a cancel keeps it.
+            var taken = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
             {
                 PhotoSize = PhotoSize.Medium,
                 Directory = "Sample",
                 Name = "test.jpg",
             });
 
-            if (file == null)
+            if (taken == null)
                 return;
+            file = taken;
             // The factory reopens the file stream each time the image source is loaded.
             user_image.Source = ImageSource.FromStream(() =>
             {
@@ -328,14 +334,15 @@ namespace Dorrano.Pages
                 await DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
-            file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
+            var picked = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions
             {
                 PhotoSize = PhotoSize.Medium
             });
 
-            // Cancelling the picker leaves file null, which discards any earlier pick.
-            if (file == null)
+            // Cancelling the picker keeps any earlier pick.
+            if (picked == null)
                 return;
+            file = picked;
             user_image.Source = ImageSource.FromStream(() =>
             {
                 var stream = file.GetStream();

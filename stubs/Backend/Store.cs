@@ -135,7 +135,7 @@ namespace Backend
                 {
                     message = "Wrong user name or password",
                     status = "0",
-                    data = new { user = new { userid = 0, AgreementFlage = 0 }, configuration = new { AboutURL = "", TermsConditionsURL = "" } }
+                    data = (object)null
                 };
             return new
             {

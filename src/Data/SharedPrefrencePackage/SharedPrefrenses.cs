@@ -143,7 +143,9 @@ namespace Dorrano.Data.SharedPrefrencePackage
         }
         public static void removeaddress()
         {
-            Application.Current.Properties.Clear();
+            Application.Current.Properties.Remove(addressname);
+            Application.Current.Properties.Remove(address);
+            Application.Current.Properties.Remove(addressId);
         }
         public static void setUserData(UserData userData, string password)
         {
