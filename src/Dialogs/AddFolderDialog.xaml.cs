@@ -43,6 +43,9 @@ namespace Dorrano.Dialogs
                 if (foldername.Length > 0)
                 {
                     AddBookMarkNodeResponce rr = GetDataFromBackend.addFolder(parentid, foldername);
+                    // A failed call has already said so.
+                    if (rr == null)
+                        return;
                     // Any status other than "1" is reported as a duplicate name, whatever the
                     // backend's reason was.
                     if (rr.status.Equals("1"))
@@ -85,8 +88,8 @@ namespace Dorrano.Dialogs
             {
 
 
-                // Every exception, including a failed backend call, is reported as an empty folder
-                // name.
+                // Every exception is reported as an empty folder name; a failed backend call has
+                // returned above.
                 if (Device.RuntimePlatform == "Android")
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Folder name can’t be empty");

@@ -19,11 +19,18 @@ namespace Dorrano.Tests
             Assert.Contains("There is a folder with the same name", app.Phone.Toasts);
             app.Do("type newname_entry Cases", "tap Add", "long Exam", "tap editefolder", "type newname_entry Exams", "tap Update Name");
             app.WaitFor("Label \"Exams\"");
+            // Tapping the study being copied cancels the copy and keeps the study listed.
+            app.Do("long Glioma", "tap copy", "tap Glioma");
+            Assert.Contains("Label \"Glioma\"", app.Screen);
             app.Do("long Glioma", "tap copy", "long Exams", "answer Ok", "tap Exams");
             Assert.Equal(2, app.Screen.Split("Label \"Glioma\"").Length - 1);
 
             app.Do("tap Teaching", "tap Chest", "long Pneumonia", "tap cut", "long main_booklayout", "answer Ok");
             Assert.Contains("moved successfully", app.Phone.Toasts);
+            // The move is done: the next long press on the root adds a folder.
+            app.Do("long main_booklayout");
+            Assert.Contains("AddFolderDialog", app.Screen);
+            app.Do("type newname_entry Drafts", "tap Add");
             app.Do("tap Teaching", "long Cases", "tap deletefolder", "answer Yes");
             Assert.Contains("Delete Successfully", app.Phone.Toasts);
             app.Do("tap Teaching");

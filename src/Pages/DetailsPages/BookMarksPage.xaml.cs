@@ -392,7 +392,8 @@ namespace Dorrano.Pages.DetailsPages
             LastOpenStack.LongPressActivated += CustomStack_LongPressActivated;
             while (true)
             {
-                if (parentid.Peek() == lastpageopen)
+                // Above the folder where the copy started, nothing is popped.
+                if (parentid.Peek() == lastpageopen || !parentid.Contains(lastpageopen))
                 {
                     lastpageopen = null;
                     LastOpenStack = null;

@@ -77,6 +77,8 @@ namespace Dorrano.Pages.NewPagesDesign
 								string testresponce = GetDataFromBackend.cutNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
 								getItemsData();
 							}
+							iscopyorcut = false;
+							selectedfileTocopyorcut = null;
 						}
 					}
 					else
@@ -87,6 +89,8 @@ namespace Dorrano.Pages.NewPagesDesign
 						{
 							String testresponce = GetDataFromBackend.copyNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString());
 							getItemsData();
+							iscopyorcut = false;
+							selectedfileTocopyorcut = null;
 						}
 					}
 				}
@@ -342,10 +346,9 @@ namespace Dorrano.Pages.NewPagesDesign
 			{
 				CustomStackBookMark customStackBookMark = add_to_folder.Parent as CustomStackBookMark;
 
-				StackLayout stacklayout1 = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, HeightRequest = 1, BackgroundColor = Color.LightGray };
-
 				for (int i = 0; i < studies.Length; i++)
 				{
+					StackLayout stacklayout1 = new StackLayout { HorizontalOptions = LayoutOptions.FillAndExpand, HeightRequest = 1, BackgroundColor = Color.LightGray };
 					//objectsframe2
 					CustomStackBookMark objectsframe2 = new CustomStackBookMark
 					{
@@ -441,7 +444,9 @@ namespace Dorrano.Pages.NewPagesDesign
 						customStackframe.isactions_visible = false;
 						isthereactionOpen = false;
 						StackLayout x = (StackLayout)customStackframe.Parent;
-						x.Children.Remove(x.Children[0]);
+						// Copy and cut have already taken the action bar away.
+						if (x.Children[0] != customStackframe)
+							x.Children.Remove(x.Children[0]);
 						x.BackgroundColor = Color.Transparent;
 					}
 
@@ -458,7 +463,7 @@ namespace Dorrano.Pages.NewPagesDesign
 					mainDetailPage.Navigation.PushAsync(viewpage);
 				}
 			}
-			else
+			else if (!customStackframe.isactions_visible)
 			{
 				customStackframe.isactions_visible = true;
 				isthereactionOpen = true;
