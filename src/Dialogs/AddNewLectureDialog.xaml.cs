@@ -87,8 +87,7 @@ namespace Dorrano.Dialogs
         {
             GetRefrenceLoad load = GetDataFromBackend.referenceLoad();
 
-            // The pickers stay empty unless status is "1", and the later lookups on Category and
-            // Speciality then fail.
+            // The pickers stay empty unless status is "1", and saving then asks for a choice.
             if (load.status.Equals("1"))
             {
                 Category = load.data.lsObjectCategory;
@@ -147,13 +146,13 @@ namespace Dorrano.Dialogs
 
 
                 // Picker item i is Category[i], so the row index in the array is the picker index;
-                // First throws if the lecture's category name is not in the loaded list.
+                // a name that is not in the loaded list leaves the picker unselected.
                 int category_index = Category.Select((item, index) => new { Item = item, Index = index })
-                                    .First(x => x.Item.CategoryName == lecture.category).Index;
+                                    .FirstOrDefault(x => x.Item.CategoryName == lecture.category)?.Index ?? -1;
                 category_picker.SelectedIndex = category_index;
 
                 int speciality_index = Speciality.Select((item, index) => new { Item = item, Index = index })
-                                .First(x => x.Item.SpecialityName == lecture.speciality).Index;
+                                .FirstOrDefault(x => x.Item.SpecialityName == lecture.speciality)?.Index ?? -1;
                 specialty_picker.SelectedIndex = speciality_index;
             }
             else
@@ -197,16 +196,24 @@ namespace Dorrano.Dialogs
 
                 });
             }
+            else if (category_picker.SelectedIndex < 0 || specialty_picker.SelectedIndex < 0)
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    DependencyService.Get<InterfaceToast>().ShowMessage("Please Choose Category and Specialty");
+
+                });
+            }
             else{
                 // The spinner replaces the form while saving; the popup is closed afterwards, so
                 // the form is not shown again.
                 activ_indecator.IsVisible = true;
                 main_layout.IsVisible = false;
-                // Single matches by display name, so this throws when the picker has no selection
-                // or when two categories share a name.
-                string Category_ID = (Category.Single(item => item.CategoryName.Equals(category_picker.SelectedItem))).CategoryID.ToString();
+                // Picker item i is the array's element i, so the selected index gives the ID, also
+                // when two categories share a name.
+                string Category_ID = Category[category_picker.SelectedIndex].CategoryID.ToString();
 
-                string Speciality_ID = (Speciality.Single(item => item.SpecialityName.Equals(specialty_picker.SelectedItem))).SpecialityID.ToString();
+                string Speciality_ID = Speciality[specialty_picker.SelectedIndex].SpecialityID.ToString();
 
                 string publiclecture = "Y";
 

@@ -95,8 +95,8 @@ namespace Dorrano.Dialogs
         {
 
             GetRefrenceLoad getRefrenceLoad = GetDataFromBackend.referenceLoad();
-            // If the load status is not "1", the arrays stay null and the pickers are left empty.
-            // Submitting then throws at the ID lookups.
+            // If the load status is not "1", the arrays stay null and the pickers are left empty,
+            // so submitting asks for a choice.
             if (getRefrenceLoad.status.Equals("1"))
             {
                 Category = getRefrenceLoad.data.lsObjectCategory;
@@ -147,17 +147,16 @@ namespace Dorrano.Dialogs
                 string[] words = reference.referenceFileName.Split('/', '\\');
                 attach_file_label.Text = words[words.Length - 1];
 
-                // First throws if the reference's category name is not in the loaded list, so
-                // editing an entry whose category was removed fails while the popup is being
-                // built.
+                // A category or speciality name that is not in the loaded list leaves its picker
+                // unselected, as the provider below does.
                 int categoryIndex = Category.Select((item, i) => new { Item = item, Index = i })
-                                    .First(x => x.Item.CategoryName == reference.cateegory).Index;
+                                    .FirstOrDefault(x => x.Item.CategoryName == reference.cateegory)?.Index ?? -1;
 
 
                 category_picker.SelectedIndex = categoryIndex;
 
                 int specialityIndex = Speciality.Select((item, i) => new { Item = item, Index = i })
-                                   .First(x => x.Item.SpecialityName == reference.specialty).Index;
+                                   .FirstOrDefault(x => x.Item.SpecialityName == reference.specialty)?.Index ?? -1;
                 specialty_picker.SelectedIndex = specialityIndex;
 
 
@@ -248,12 +247,25 @@ namespace Dorrano.Dialogs
                 return;
             }
 
-            // Pickers hold only display names, so the selected name is mapped back to its ID here.
-            // Single throws if the name is missing or if two entries share it, including when no
-            // provider was preselected and SelectedItem is null.
-            string providerId = SystemUsers.Single(item => item.SystemUserFirstName.Equals(provider_picker.SelectedItem)).SystemUserID.ToString();
-            string categoryId = Category.Single(item => item.CategoryName.Equals(category_picker.SelectedItem)).CategoryID.ToString();
-            string specialityId = Speciality.Single(item => item.SpecialityName.Equals(specialty_picker.SelectedItem)).SpecialityID.ToString();
+            // Each picker needs a choice; they stay empty when the lists did not load.
+            if (category_picker.SelectedIndex < 0 || specialty_picker.SelectedIndex < 0 || provider_picker.SelectedIndex < 0)
+            {
+                if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+                {
+                    DependencyService.Get<InterfaceToast>().ShowMessage("Please Choose Category, Specialty and Provider");
+                }
+                else
+                {
+                    DisplayAlert("Please Choose Category, Specialty and Provider", "", "Ok");
+                }
+                return;
+            }
+
+            // Picker item i is the array's element i, so the selected index gives the ID, also
+            // when two entries share a name.
+            string providerId = SystemUsers[provider_picker.SelectedIndex].SystemUserID.ToString();
+            string categoryId = Category[category_picker.SelectedIndex].CategoryID.ToString();
+            string specialityId = Speciality[specialty_picker.SelectedIndex].SpecialityID.ToString();
 
             if (isupdate == 0)
             {

@@ -14,6 +14,7 @@ namespace Dorrano.Tests
             // Page 1 holds 10 rows; the rest come as the last row appears.
             Assert.Contains("Brain MRI atlas", app.WaitFor("Case review 10"));
 
+            // Two users have the first name Dana: the provider is the one picked, not a name lookup.
             app.Do("tap add_floatingbuton", "type title_entry Lung atlas", "pick category_picker Books", "pick specialty_picker Chest imaging",
                 "pick provider_picker Dana", "tap attach_file_label", $"answer {paper}", "tap Add");
             Assert.Contains("Added Successfully", app.Phone.Toasts);

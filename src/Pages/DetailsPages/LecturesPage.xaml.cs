@@ -90,15 +90,13 @@ namespace Dorrano.Pages.DetailsPages
 
             if (Xamarin.Forms.Device.RuntimePlatform == "Android")
             {
-                // The download starts before the handler is attached, so a completion raised
-                // synchronously inside DownloadFile would be missed.
-                downloader.DownloadFile(selected_item.lecturePath, "Downloaded_dorrano_file", selected_item.title);
-
                 // Subscribe for a notification when download is completed
                 downloader.OnFileDownloaded -= Downloader_OnFileDownloaded;
                 // Removing before adding keeps exactly one subscription, so opening several
-                // lectures does not run the handler once per earlier open.
+                // lectures does not run the handler once per earlier open. The handler is attached
+                // before the download starts, so a failure raised inside DownloadFile is heard.
                 downloader.OnFileDownloaded += Downloader_OnFileDownloaded;
+                downloader.DownloadFile(selected_item.lecturePath, "Downloaded_dorrano_file", selected_item.title);
 
             }
             else

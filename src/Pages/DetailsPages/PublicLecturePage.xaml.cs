@@ -132,11 +132,12 @@ namespace Dorrano.Pages.DetailsPages
 
             if (Device.RuntimePlatform == Device.Android)
             {
-                downloader.DownloadFile(selectedItem.lecturePath, "Downloaded_dorrano_file", selectedItem.title);
                 // Detach before attaching so repeated taps on lectures do not register the same
-                // handler several times, which would show one alert per duplicate.
+                // handler several times, which would show one alert per duplicate; both come
+                // before the download starts, so one that fails at once is heard.
                 downloader.OnFileDownloaded -= Downloader_OnFileDownloaded;
                 downloader.OnFileDownloaded += Downloader_OnFileDownloaded;
+                downloader.DownloadFile(selectedItem.lecturePath, "Downloaded_dorrano_file", selectedItem.title);
             }
             else
             {
@@ -199,9 +200,10 @@ namespace Dorrano.Pages.DetailsPages
             int selectedCateg;
             int selectedspeciality;
 
-            if (picker_lsobjectcategories.SelectedIndex == 0)
+            if (picker_lsobjectcategories.SelectedIndex <= 0)
             {
-                // -1 is sent to the backend when "All" is chosen, meaning no category filter.
+                // -1 is sent to the backend when "All" is chosen, or when the lists did not load,
+                // meaning no category filter.
                 selectedCateg = -1;
             }else {
                // The picker lists are offset by one from the backend arrays because "All" sits at
@@ -209,7 +211,7 @@ namespace Dorrano.Pages.DetailsPages
                selectedCateg = lsobjectcategories[picker_lsobjectcategories.SelectedIndex-1].CategoryID;
             }
 
-            if (picker_lscontactspecialities.SelectedIndex == 0)
+            if (picker_lscontactspecialities.SelectedIndex <= 0)
             {
                 // -1 likewise means no specialty filter.
                 selectedspeciality = -1;

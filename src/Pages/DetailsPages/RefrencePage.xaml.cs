@@ -292,12 +292,12 @@ namespace Dorrano.Pages.DetailsPages
         {
             Button button = (Button)sender;
             // This relies on the cell layout: the button's parent must be a StackLayout whose
-            // fourth child is a Label holding the reference id. Single throws if no loaded result
-            // has that id, or if more than one does.
+            // fourth child is a Label holding the reference id, looked up among every loaded row,
+            // the pages added by scrolling too.
             StackLayout mysl = (StackLayout)button.Parent;
             Label buttonContainid = (Label)mysl.Children[3];
 
-            var item = referenceSearches.Single(s => s.RefID.Equals(buttonContainid.Text.ToString()));
+            var item = resultsearch.Single(s => s.RefID.Equals(buttonContainid.Text.ToString()));
 
             PopupNavigation.Instance.PushAsync(new AddNewRefDialog(this, 1, item));
 
@@ -313,12 +313,13 @@ namespace Dorrano.Pages.DetailsPages
         public void open()
         {
 
-            // The download handler is subscribed after the download starts, and a new subscription
-            // is added on every open. So the handler can run more than once per download.
+            // The download handler is subscribed once, before the download starts, so it runs once
+            // per download and also hears a download that fails at once.
             if (Device.RuntimePlatform == Device.Android)
             {
-                downloader.DownloadFile(selected_item.referenceFileName, "Downloaded_dorrano_file", selected_item.title);
+                downloader.OnFileDownloaded -= Downloader_OnFileDownloaded;
                 downloader.OnFileDownloaded += Downloader_OnFileDownloaded;
+                downloader.DownloadFile(selected_item.referenceFileName, "Downloaded_dorrano_file", selected_item.title);
             }
             else
             {
@@ -348,8 +349,9 @@ namespace Dorrano.Pages.DetailsPages
             page_num = 1;
 
             // Unfiltered values differ: category uses "-1", while specialty and provider use "0".
-            // These are the values sent to the backend for "All".
-            if (categroy_picker.SelectedIndex == 0)
+            // These are the values sent to the backend for "All", also when the lists did not
+            // load and the pickers have no selection.
+            if (categroy_picker.SelectedIndex <= 0)
             {
                 catId = "-1";
             }
@@ -358,7 +360,7 @@ namespace Dorrano.Pages.DetailsPages
                 catId = Category[categroy_picker.SelectedIndex - 1].CategoryID.ToString();
             }
 
-            if (specialty_picker.SelectedIndex == 0)
+            if (specialty_picker.SelectedIndex <= 0)
             {
                 speid = "0";
             }
@@ -366,7 +368,7 @@ namespace Dorrano.Pages.DetailsPages
                 speid = Speciality[specialty_picker.SelectedIndex - 1].SpecialityID.ToString();
             }
 
-            if (provider_picker.SelectedIndex == 0)
+            if (provider_picker.SelectedIndex <= 0)
             {
                 provid = "0";
             }
