@@ -31,7 +31,10 @@ namespace Dorrano.Tests
             Assert.Contains("Label \"Old news\"", app.WaitFor("Deleted (2)"));
             app.Do("tap Inbox");
             Assert.DoesNotContain("Label \"Chest case\"", app.WaitFor("Inbox (0)"));
-            app.Do("tap Deleted", "tap Old news", "tap Delete", "answer Ok", "back", "tap Inbox", "tap Deleted");
+            // Old news has an attachment whose name holds a comma: it is shown by its file's name.
+            app.Do("tap Deleted", "tap Old news");
+            app.WaitFor("CustomLabel \"old-notes.txt\"");
+            app.Do("tap Delete", "answer Ok", "back", "tap Inbox", "tap Deleted");
             app.WaitFor("Deleted (1)");
         }
 
@@ -39,10 +42,13 @@ namespace Dorrano.Tests
         public void J7_a_new_mail_goes_to_the_users_and_groups_typed_with_its_body_and_file()
         {
             var file = PhoneSession.MakeFile("notes.txt", "my notes");
+            var sameName = PhoneSession.MakeFile("notes.txt", "other notes");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
-            app.Do("tap Messages", "tap New mail", "type search_entry nour", "tap Nour Newbie",
+            // Kareem's id 12 ends in Nour's 2: Nour is still offered, and a tap on a chosen name adds nothing.
+            app.Do("tap Messages", "tap New mail", "type search_entry kareem", "tap Dana Kareem", "type search_entry nour", "tap Nour Newbie", "tap Nour Newbie",
                 "type search_entry Radio", "tap Radiologists (Group)", "type txtsubject Hello team",
-                "tap messag_layout", "answer <p>Hello <b>all</b></p>", "tap attach_file_layout", $"answer {file}", "tap SEND");
+                "tap messag_layout", "answer <p>Hello <b>all</b></p>", "tap attach_file_layout", $"answer {file}", "tap attach_file_layout", $"answer {sameName}", "tap SEND");
+            Assert.Contains("The file is already added", app.Phone.Toasts);
             Assert.Contains("Sent successfully", app.Phone.Toasts);
 
             app.Do("back", "tap Sent");
@@ -51,10 +57,14 @@ namespace Dorrano.Tests
             app.WaitFor("Inbox (2)");
             app.Do("tap Hello team");
             var viewer = app.WaitFor("#message_view \"Hello all\"");
-            Assert.Contains("#to_label \"Nour Newbie, Dana Doctor\"", viewer);
+            Assert.Contains("#to_label \"Dana Kareem, Nour Newbie, Dana Doctor\"", viewer);
             Assert.Contains("CustomLabel \"notes.txt\"", viewer);
             app.Do("back", "tap Sent");
             app.WaitFor("Hello team");
+
+            // A mail with no subject is sent too.
+            app.Do("tap New mail", "type search_entry nour", "tap Nour Newbie", "tap SEND");
+            Assert.Equal(2, app.Phone.Toasts.FindAll(toast => toast == "Sent successfully").Count);
         }
     }
 }

@@ -17,8 +17,8 @@ namespace Dorrano.Pages.DetailsPages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ForwordMailPage : ContentPage
     {
-        private Users[] users;
-        private Groups[] groups;
+        private Users[] users = new Users[0];
+        private Groups[] groups = new Groups[0];
         private Dictionary<string, string> allfiles;
         private String pathes = "";
         private String sendtousers = "";
@@ -197,23 +197,22 @@ namespace Dorrano.Pages.DetailsPages
                 FileData filedata = await CrossFilePicker.Current.PickFile(null);
                 if (filedata == null)
                     return;
-                // This is a substring check on the joined path list.
-                if (pathes.Contains(filedata.FilePath))
+                // The display name and the dictionary key are the last path segment, for example
+                // "docs\a.pdf" becomes "a.pdf".
+                string[] array_ = filedata.FileName.Split(new char[] { '/', '\\' });
+                // A path already in the comma-terminated list, or a file of an attached file's
+                // name, is not added again.
+                if (("," + pathes).Contains("," + filedata.FilePath + ",") || allfiles.ContainsKey(array_[array_.Length - 1]))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("The file is already added");
                     return;
                 }
                 pathes = pathes + filedata.FilePath + ",";
-                // The display name and the dictionary key are the last path segment, for example
-                // "docs\a.pdf" becomes "a.pdf".
-                string[] array_ = filedata.FileName.Split(new char[] { '/', '\\' });
                 Label file_name = new Label()
                 {
                     TextColor = Color.Gray,
                     Text = array_[array_.Length - 1]
                 };
-                // Dictionary.Add throws if this name is already a key. The catch below only logs
-                // the exception.
                 allfiles.Add(array_[array_.Length - 1], filedata.FilePath);
                 Image close_icon = new Image
                 {
@@ -340,7 +339,8 @@ namespace Dorrano.Pages.DetailsPages
                         }
                     }
                 }
-                await Dorrano.Interfaces.GetDataFromBackend.sendMail(users, groups, this.txtsubject.Text.ToString(), messages, pathes);
+                // An empty subject is sent as an empty string.
+                await Dorrano.Interfaces.GetDataFromBackend.sendMail(users, groups, this.txtsubject.Text ?? "", messages, pathes);
             }
             else
             {
@@ -362,7 +362,7 @@ namespace Dorrano.Pages.DetailsPages
                 for (int i = 0; i < users.Length; i++)
                 {
                     // User names are matched without regard to case.
-                    if (users[i].ContactName.ToLower().Contains((searchtext.ToLower()))&& !sendtousers.Contains(users[i].UserId+"/u"))
+                    if (users[i].ContactName.ToLower().Contains((searchtext.ToLower()))&& !("," + sendtousers).Contains("," + users[i].UserId+"/u,"))
                     {
                         usersnames_list.Add(users[i].ContactName);
                         ids_list.Add(users[i].UserId+"/u");
@@ -371,7 +371,7 @@ namespace Dorrano.Pages.DetailsPages
                 for (int j = 0; j < groups.Length; j++)
                 {
                     // Group names are matched with case, unlike the user names above.
-                    if (groups[j].User.Contains(searchtext)&&!sendtousers.Contains(groups[j].ID+"/g"))
+                    if (groups[j].User.Contains(searchtext)&&!("," + sendtousers).Contains("," + groups[j].ID+"/g,"))
                     {
                         usersnames_list.Add(groups[j].User + " (Group)");
                         ids_list.Add(groups[j].ID+"/g");
@@ -440,7 +440,9 @@ namespace Dorrano.Pages.DetailsPages
                 Orientation = StackOrientation.Horizontal,
                 Margin = new Thickness { Left = 5, Right = 5, Top = 5, Bottom = 5 }
             };
-            // The id label goes first, because Remov_item_Tapped reads Children[0].
+            // The id label goes first, because Remov_item_Tapped reads Children[0]. The name
+            // label no longer adds a recipient once it is in the chip.
+            clicted_item.GestureRecognizers.Clear();
             contuser_label.Children.Add(id_label);
             contuser_label.Children.Add(clicted_item);
             contuser_label.Children.Add(close_icon);
@@ -456,8 +458,8 @@ namespace Dorrano.Pages.DetailsPages
             Image clicked_icon = (Image)sender;
             StackLayout parent = (StackLayout)clicked_icon.Parent;
             Label user_label = (Label)parent.Children[0];
-            // Replace removes every occurrence of the text, not only the first.
-            sendtousers=sendtousers.Replace(user_label.Text.ToString()+",","");
+            // Only whole entries are removed, so "2/u," leaves "12/u," whole.
+            sendtousers=("," + sendtousers).Replace("," + user_label.Text.ToString()+",",",").Substring(1);
             Frame f = (Frame)parent.Parent;
             this.selected_search_users.Children.Remove(f);
         }

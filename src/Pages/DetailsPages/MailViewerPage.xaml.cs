@@ -62,14 +62,16 @@ namespace Dorrano.Pages.DetailsPages
             else
             {
                
-                for (int i = 0; i < attached.Length; i++)
+                // One attachment a link; a name with a comma splits into more names than links, and
+                // then each shows its link's file name.
+                for (int i = 0; i < links.Length; i++)
                 {
                     var im = new Image {
                         Source = "attached"
                     };
                     var lab = new CustomLabel
                     {
-                        Text = attached[i],
+                        Text = attached.Length == links.Length ? attached[i] : Uri.UnescapeDataString(links[i].Substring(links[i].LastIndexOf('/') + 1)),
                         TextColor = Color.FromHex("#1F3954"),
                         FontAttributes = FontAttributes.Italic,
                         FontSize = 15
@@ -109,9 +111,9 @@ namespace Dorrano.Pages.DetailsPages
         private void Tgrattachment_label_Tapped(object sender, EventArgs e)
         { var label = (CustomLabel)sender;
             if (Device.RuntimePlatform == "Android") {
-                downloader.DownloadFile(label.Attach_url, "Downloaded_dorrano_file", emaildetails.subject);
                 downloader.OnFileDownloaded -= Downloader_OnFileDownloaded;
                 downloader.OnFileDownloaded += Downloader_OnFileDownloaded;
+                downloader.DownloadFile(label.Attach_url, "Downloaded_dorrano_file", emaildetails.subject);
 
                    
                
