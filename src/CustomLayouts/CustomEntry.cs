@@ -4,7 +4,7 @@ namespace Dorrano.CustomLayouts
 {
     class CustomEntry : Entry
     {
-        public static readonly BindableProperty CheckedProperty =
+        public static readonly BindableProperty FromwhereProperty =
            BindableProperty.Create (propertyName: "fromwhere", 
                returnType: typeof (string), 
                declaringType: typeof (CustomEntry), 
@@ -13,8 +13,8 @@ namespace Dorrano.CustomLayouts
 
         public string fromwhere {
 
-            get { return (string) GetValue (CheckedProperty); }
-            set { SetValue (CheckedProperty, value); }
+            get { return (string) GetValue (FromwhereProperty); }
+            set { SetValue (FromwhereProperty, value); }
 
         }
 

@@ -50,7 +50,7 @@ namespace Dorrano.Data
             }
         }
 
-        public AdressesConnection Getn()
+        public AdressesConnection GetFirstAddress()
         {
             lock (locker)
             {
@@ -68,7 +68,7 @@ namespace Dorrano.Data
         /// cond 1 updates the row matching the object's key and returns its id; any other value
         /// inserts and returns the insert call's result, not the new id.
         /// </summary>
-        public int Saven(AdressesConnection adresses,int cond)
+        public int SaveAddress(AdressesConnection adresses,int cond)
         {
             lock (locker)
             {

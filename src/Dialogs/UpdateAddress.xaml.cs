@@ -129,7 +129,7 @@ namespace Dorrano.Dialogs
             {
                 // The second argument selects the save mode: 1 for an existing row with its id, 0
                 // for a new row built without an id.
-                addressDataBaseController.Saven(new AdressesConnection(address_id, response_ip, response_name), 1);
+                addressDataBaseController.SaveAddress(new AdressesConnection(address_id, response_ip, response_name), 1);
                 AdressesConnection tem = SharedPrefrenses.getdefultaddress();
                 // The stored default is rewritten only when it is the row just edited, so it keeps
                 // showing the new name and IP.
@@ -144,7 +144,7 @@ namespace Dorrano.Dialogs
             {
                 AdressesConnection adressesConnection = new AdressesConnection(response_ip, response_name);
 
-                addressDataBaseController.Saven(adressesConnection, 0);
+                addressDataBaseController.SaveAddress(adressesConnection, 0);
               
             }
 

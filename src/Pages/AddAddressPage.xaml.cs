@@ -113,7 +113,7 @@ namespace Dorrano.Pages
 
                 AdressesConnection adressesConnection = new AdressesConnection(address, name);
                 // The entry is written to the database before the in-memory list is changed.
-                addressDataBaseController.Saven(adressesConnection,0);
+                addressDataBaseController.SaveAddress(adressesConnection,0);
                 try
                 {
 

@@ -48,9 +48,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(mainKey))
             {
 
-                string main =
-                Application.Current.Properties[mainKey] as string;
-                return main;
+                return Application.Current.Properties[mainKey] as string;
             }
             else
             {
@@ -94,9 +92,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
         {
             try
             {
-                string name =
-                Application.Current.Properties[addressname] as string;
-                return name;
+                return Application.Current.Properties[addressname] as string;
             }
             catch (Exception ex)
             {
@@ -171,9 +167,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UserloginnameKey))
             {
 
-                string id =
-                Application.Current.Properties[UserloginnameKey] as string;
-                return id;
+                return Application.Current.Properties[UserloginnameKey] as string;
             }
             else
             {
@@ -186,9 +180,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UserpasswordKey))
             {
 
-                string password =
-                Application.Current.Properties[UserpasswordKey] as string;
-                return password;
+                return Application.Current.Properties[UserpasswordKey] as string;
             }
             else
             {
@@ -200,9 +192,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UserenamefirstKey))
             {
 
-                string name =
-                Application.Current.Properties[UserenamefirstKey] as string;
-                return name;
+                return Application.Current.Properties[UserenamefirstKey] as string;
             }
             else
             {
@@ -214,9 +204,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UserenamelastKey))
             {
 
-                string name =
-                Application.Current.Properties[UserenamelastKey] as string;
-                return name;
+                return Application.Current.Properties[UserenamelastKey] as string;
             }
             else
             {
@@ -228,9 +216,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UsereimageKey))
             {
 
-                string image =
-                Application.Current.Properties[UsereimageKey] as string;
-                return image;
+                return Application.Current.Properties[UsereimageKey] as string;
             }
             else
             {
@@ -243,9 +229,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UseremailKey))
             {
 
-                string email =
-                Application.Current.Properties[UseremailKey] as string;
-                return email;
+                return Application.Current.Properties[UseremailKey] as string;
             }
             else
             {
@@ -262,18 +246,16 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(aggrementflag))
             {
 
-                int flage =
-                Convert.ToInt32(Application.Current.Properties[aggrementflag]);
-                return flage;
+                return Convert.ToInt32(Application.Current.Properties[aggrementflag]);
             }
             else
             {
                 return -1;
             }
         }
-        internal static void setabout(string agreementFlage)
+        internal static void setabout(string url)
         {
-            Application.Current.Properties[aboutus] = agreementFlage;
+            Application.Current.Properties[aboutus] = url;
         }
         public static string Getaboutus()
         {
@@ -281,18 +263,16 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(aboutus))
             {
 
-                string flage =
-                Application.Current.Properties[aboutus] as string;
-                return flage;
+                return Application.Current.Properties[aboutus] as string;
             }
             else
             {
                 return "";
             }
         }
-        internal static void setterms(string agreementFlage)
+        internal static void setterms(string url)
         {
-            Application.Current.Properties[terms] = agreementFlage;
+            Application.Current.Properties[terms] = url;
         }
         public static string Getterms()
         {
@@ -300,9 +280,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(terms))
             {
 
-                string flage =
-                Application.Current.Properties[terms] as string;
-                return flage;
+                return Application.Current.Properties[terms] as string;
             }
             else
             {
@@ -314,9 +292,7 @@ namespace Dorrano.Data.SharedPrefrencePackage
             if (Application.Current.Properties.ContainsKey(UserIDKey))
             {
 
-                string id =
-                Application.Current.Properties[UserIDKey] as string;
-                return id;
+                return Application.Current.Properties[UserIDKey] as string;
             }
             else
             {
