@@ -24,12 +24,9 @@ namespace Dorrano.Interfaces
             {
                 using (HelperWebClient web = new HelperWebClient())
                 {
-                    string t = SharedPrefrenses.getAddress();
-                    byte[] response = null;
-                        response = web.UploadValues(
+                    byte[] response = web.UploadValues(
                        @"http://" + SharedPrefrenses.getAddress() + "/dorraNoWebService/Service1.asmx/" + serviceName, nameValuecollection);
-                    object data = JsonConvert.DeserializeObject(Encoding.UTF8.GetString(response));
-                    return data;
+                    return JsonConvert.DeserializeObject(Encoding.UTF8.GetString(response));
                 }
             }
             catch (Exception e)
@@ -42,7 +39,6 @@ namespace Dorrano.Interfaces
         public static String UpdateAgreement()
         {
 
-            string curretUser = SharedPrefrenses.GetUserId();
             NameValueCollection nameValuecollection = new NameValueCollection
             {
                 {"currentuser", SharedPrefrenses.GetUserId()},
@@ -64,7 +60,6 @@ namespace Dorrano.Interfaces
         public static String checkagreemnet()
         {
 
-            string curretUser = SharedPrefrenses.GetUserId();
             NameValueCollection nameValuecollection = new NameValueCollection
             {
                 {"currentuser", SharedPrefrenses.GetUserId()},
@@ -247,7 +242,7 @@ namespace Dorrano.Interfaces
             }
         }
 
-        public static Dorrano.ApiResponceClasses.AllCriterias getlibrarycriteria(int catigoryid)
+        public static AllCriterias getlibrarycriteria(int catigoryid)
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("CatId", catigoryid + "");
@@ -264,15 +259,15 @@ namespace Dorrano.Interfaces
         }
 
 
-        public static Dorrano.ApiResponceClasses.SearchResult[] Getsearch_library(String categoryID, String acrcode, String selected_folder_id, String keyword, String checkbox_diagnosis, String checkbox_report, String checkbox_ddx, String selected_sex_id, String selected_histology_id, String selected_rating_id, String selected_publishedby_id, String selected_date_id, String selected_compare_age, String age, String check_prediatric, String categor, String modap, String featured = "")
+        public static SearchResult[] Getsearch_library(String categoryID, String acrcode, String selected_folder_id, String keyword, String checkbox_diagnosis, String checkbox_report, String checkbox_ddx, String selected_sex_id, String selected_histology_id, String selected_rating_id, String selected_publishedby_id, String selected_date_id, String selected_compare_age, String age, String check_prediatric, String pathologyids, String modalityids, String featured = "")
         {
-            if (categor.Contains(","))
+            if (pathologyids.Contains(","))
             {
-                categor = categor.Remove(categor.Length - 1);
+                pathologyids = pathologyids.Remove(pathologyids.Length - 1);
             }
-            if (modap.Contains(","))
+            if (modalityids.Contains(","))
             {
-                modap = modap.Remove(modap.Length - 1);
+                modalityids = modalityids.Remove(modalityids.Length - 1);
             }
             NameValueCollection value;
             if (check_prediatric.Equals("0"))
@@ -280,8 +275,8 @@ namespace Dorrano.Interfaces
                 value = new NameValueCollection();
                 value.Add("catid", categoryID);
                 value.Add("currentuser", SharedPrefrenses.GetUserId());
-                value.Add("pathologyids", categor);
-                value.Add("modalityids", modap);
+                value.Add("pathologyids", pathologyids);
+                value.Add("modalityids", modalityids);
                 value.Add("txtacr", acrcode);
                 value.Add("folderid", selected_folder_id);
                 value.Add("txtkeyword", keyword);
@@ -303,8 +298,8 @@ namespace Dorrano.Interfaces
                  value = new NameValueCollection();
                 value.Add("catid", categoryID);
                 value.Add("currentuser", SharedPrefrenses.GetUserId());
-                value.Add("pathologyids", categor);
-                value.Add("modalityids", modap);
+                value.Add("pathologyids", pathologyids);
+                value.Add("modalityids", modalityids);
                 value.Add("txtacr", acrcode);
                 value.Add("folderid", selected_folder_id);
                 value.Add("txtkeyword", keyword);
@@ -333,7 +328,7 @@ namespace Dorrano.Interfaces
             }
 
         }
-        public static Dorrano.ApiResponceClasses.LectureResults[] getsearch_lecture()
+        public static LectureResults[] getsearch_lecture()
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("currentuser", SharedPrefrenses.GetUserId());
@@ -349,7 +344,7 @@ namespace Dorrano.Interfaces
             }
         }
 
-        public static Dorrano.ApiResponceClasses.LectureSearch[] getPublic_search(String catId, String specId, String author)
+        public static LectureSearch[] getPublic_search(String catId, String specId, String author)
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("catId", catId);
@@ -366,7 +361,7 @@ namespace Dorrano.Interfaces
                 return null;
             }
         }
-        public static Dorrano.ApiResponceClasses.referenceSearch[] getreferenceSearch(string catId, string specId, string provider, string title, string pagenum, string pagesize)
+        public static referenceSearch[] getreferenceSearch(string catId, string specId, string provider, string title, string pagenum, string pagesize)
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("catId", catId);
@@ -376,10 +371,10 @@ namespace Dorrano.Interfaces
             value.Add("pageSize", pagesize);
             value.Add("pageNumber", pagenum);
             var responce = sendRequest(value, "referenceSearch");
-            GetreferenceSearchResponce getLectureSearch = JsonConvert.DeserializeAnonymousType(responce.ToString(), new GetreferenceSearchResponce());
-            if (getLectureSearch.status.Equals("1"))
+            GetreferenceSearchResponce getreferenceSearchResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new GetreferenceSearchResponce());
+            if (getreferenceSearchResponce.status.Equals("1"))
             {
-                return getLectureSearch.data;
+                return getreferenceSearchResponce.data;
             }
             else
             {
@@ -428,7 +423,7 @@ namespace Dorrano.Interfaces
 
         }
 
-        public static Dorrano.ApiResponceClasses.InboxMails getMailContent(int messageID)
+        public static InboxMails getMailContent(int messageID)
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("msgId", messageID + "");
@@ -470,8 +465,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "Updatemessagestate");
             try
             {
-                LoginResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new LoginResponce());
-                addForumPostResponce.status.Equals("1");
+                LoginResponce loginResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new LoginResponce());
+                loginResponce.status.Equals("1");
             }
             catch (Exception e)
             {
@@ -546,8 +541,8 @@ namespace Dorrano.Interfaces
             var responce = response.Content.ReadAsStringAsync().Result;
 
 
-            AddBookMarkNodeResponce uploadImageResponce = JsonConvert.DeserializeObject<AddBookMarkNodeResponce>(responce);
-            if (uploadImageResponce.status.Equals("1"))
+            AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeObject<AddBookMarkNodeResponce>(responce);
+            if (addBookMarkNodeResponce.status.Equals("1"))
             {
                 DependencyService.Get<InterfaceToast>().ShowMessage("Sent successfully");
                 return "1";
@@ -569,10 +564,10 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "getParentBookmarksFoldersMobile");
             try
             {
-                GetBookMarksResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new GetBookMarksResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                GetBookMarksResponce getBookMarksResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new GetBookMarksResponce());
+                if (getBookMarksResponce.status.Equals("1"))
                 {
-                    return addForumPostResponce.data;
+                    return getBookMarksResponce.data;
                 }
             }
             catch (Exception e)
@@ -592,8 +587,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "createBookmarkNode");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                return addForumPostResponce;
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                return addBookMarkNodeResponce;
 
             }
             catch (Exception e)
@@ -606,7 +601,6 @@ namespace Dorrano.Interfaces
 
         public static String deleteNodeBookMark(String nodeId, String type)
         {
-            string curretUser = SharedPrefrenses.GetUserId();
             NameValueCollection value = new NameValueCollection();
             value.Add("userId", SharedPrefrenses.GetUserId());
             value.Add("nodeId", nodeId);
@@ -615,8 +609,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "deleteBookmarkNode");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Delete Successfully");
                     return "1";
@@ -641,8 +635,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "renameBookmarkNode");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Rename Successfully");
                     return "1";
@@ -667,8 +661,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "copyBookmarkNode");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("copied successfully");
                     return "1";
@@ -694,8 +688,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "moveBookmarkNode");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("moved successfully");
                     return "1";
@@ -711,9 +705,6 @@ namespace Dorrano.Interfaces
 
         public static String DeleteMail(String flag, String messageid, String userid="-1")
         {
-            String curretUser = flag;
-            String cutrentNode = messageid;
-            String selectedNode = userid;
             NameValueCollection value = new NameValueCollection();
             value.Add("userId",userid);
             value.Add("msgId", messageid);
@@ -722,8 +713,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "DeleteMail");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Deleted successfully");
                     return "1";
@@ -747,8 +738,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "DeleteDeletedMail");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Deleted successfully");
                     return "1";
@@ -796,8 +787,8 @@ namespace Dorrano.Interfaces
             var responce = response.Content.ReadAsStringAsync().Result;
 
 
-            LoginResponce uploadImageResponce = JsonConvert.DeserializeObject<LoginResponce>(responce);
-            if (uploadImageResponce.status.Equals("1"))
+            LoginResponce loginResponce = JsonConvert.DeserializeObject<LoginResponce>(responce);
+            if (loginResponce.status.Equals("1"))
             {
                 DependencyService.Get<InterfaceToast>().ShowMessage("Added Successfully");
 
@@ -814,8 +805,8 @@ namespace Dorrano.Interfaces
             var responce = sendRequest(value, "DeleteReference");
             try
             {
-                AddBookMarkNodeResponce addForumPostResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
-                if (addForumPostResponce.status.Equals("1"))
+                AddBookMarkNodeResponce addBookMarkNodeResponce = JsonConvert.DeserializeAnonymousType(responce.ToString(), new AddBookMarkNodeResponce());
+                if (addBookMarkNodeResponce.status.Equals("1"))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Deleted successfully");
                     return "1";
@@ -829,7 +820,7 @@ namespace Dorrano.Interfaces
 
         }
 
-        public static Dorrano.ApiResponceClasses.Events[] GetEventsForReference()
+        public static Events[] GetEventsForReference()
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("userId", SharedPrefrenses.GetUserId());
