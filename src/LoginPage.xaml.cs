@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Xamarin.Forms;
@@ -172,9 +171,9 @@ namespace Dorrano
             bool checkuser = false, checkpass = false;
 
 
-            if (usernameEntry.Text !=null && !usernameEntry.Text.ToString().Equals(""))
+            if (usernameEntry.Text !=null && !usernameEntry.Text.Equals(""))
             {
-                this.username = usernameEntry.Text.ToString().ToLower();
+                this.username = usernameEntry.Text.ToLower();
             }
             else
             {
@@ -182,9 +181,9 @@ namespace Dorrano
 
             }
 
-            if (PasswordEntry.Text != null && !PasswordEntry.Text.ToString().Equals(""))
+            if (PasswordEntry.Text != null && !PasswordEntry.Text.Equals(""))
             {
-                password = PasswordEntry.Text.ToString();
+                password = PasswordEntry.Text;
             }
             else
             {
@@ -225,7 +224,6 @@ namespace Dorrano
             {
 
                 PopupNavigation.Instance.PushAsync(new ProgressBarDialog());
-                BackgroundWorker backgroundWorker = new BackgroundWorker();
                 LoginTHread = new Thread(login);
                 LoginTHread.Start();
 
@@ -381,12 +379,12 @@ namespace Dorrano
                 Entry entry = (Entry)sender;
                 if (entry.Text != null)
                 {
-                    RelativeLayout posbouquesstack = (RelativeLayout)entry.Parent;
-                    Frame mainframe = (Frame)posbouquesstack.Children[1];
-                    Image imageSelected_server = (Image)posbouquesstack.Children[2];
+                    RelativeLayout rowLayout = (RelativeLayout)entry.Parent;
+                    Frame mainframe = (Frame)rowLayout.Children[1];
+                    Image imageSelected_server = (Image)rowLayout.Children[2];
                     StackLayout LayoutUnderframe = (StackLayout)mainframe.Content;
                     AdressesConnection defaultadrees = SharedPrefrenses.getdefultaddress();
-                    int adresid =int.Parse( entry.Text.ToString());
+                    int adresid =int.Parse( entry.Text);
                     int defaultadreesid = -1;
                     if (defaultadrees!=null)
                     {
@@ -458,8 +456,8 @@ namespace Dorrano
                         {
                             if(defaultadrees.id == adressesConnections[i].id)
                             {
-                                var wine = await DisplayAlert("This is the default server", "You will need to set a new default", "Ok", "Cancel");
-                                if (wine)
+                                var confirmed = await DisplayAlert("This is the default server", "You will need to set a new default", "Ok", "Cancel");
+                                if (confirmed)
                                 {
                                     SharedPrefrenses.removeaddress();
                                     addressDataBaseController.deleteadress(deletedId);

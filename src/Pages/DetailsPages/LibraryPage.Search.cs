@@ -25,9 +25,9 @@ namespace Dorrano.Pages.DetailsPages
         private  void searchlayoutModality_changed(object sender, TextChangedEventArgs e)
         {
             var newtext = e.NewTextValue;
-            CustomEntry seender = (CustomEntry)sender;
-            // If sernder was the pathology search
-            if (seender.fromwhere.Equals("pathology"))
+            CustomEntry entry = (CustomEntry)sender;
+            // If the sender was the pathology search
+            if (entry.fromwhere.Equals("pathology"))
             {
                 searchpathology_result_layout.Children.Clear();
                 // The list is rebuilt while there is text, or while open_path is set, which shows
@@ -376,9 +376,9 @@ namespace Dorrano.Pages.DetailsPages
 
         private void Tgrview_search_layout_Tapped(object sender, EventArgs e)
         {
-            // reminder is also used as the page size in Search. Returning to the search form
+            // page_delimiter is the delimiter that Search pages by. Returning to the search form
             // resets it to 9.
-            reminder = 9;
+            page_delimiter = 9;
             result_scroll.IsVisible = false;
             search_scroll.IsVisible = true;
 
@@ -584,12 +584,12 @@ namespace Dorrano.Pages.DetailsPages
             }
             no_result_found.IsVisible = false;
             result_search_list.IsVisible = true;
-            // With more results than reminder, only the first page returned by PagingClass.paging
+            // With more results than page_delimiter, only the first page returned by PagingClass.paging
             // is shown, from startindex to endindex inclusive. The remaining pages are kept in
             // pagedescriptions and added as the last shown row appears.
-            if (searchresult.Length > reminder)
+            if (searchresult.Length > page_delimiter)
             {
-                pagedescriptions = PagingClass.paging(searchresult.Length,reminder);
+                pagedescriptions = PagingClass.paging(searchresult.Length,page_delimiter);
 
                 List<SearchResult> items = new List<SearchResult>(); ;
                 for (int i = pagedescriptions[0].startindex; i <= pagedescriptions[0].endindex; i++)

@@ -27,7 +27,7 @@ namespace Dorrano.Pages.DetailsPages
         int page_num = 0;
         bool patholohyiscontainAll;
         bool iscontainAll; 
-        int reminder = 9;
+        int page_delimiter = 9;
         public LibraryPage(int catid, NewMasterDetailsPage master , string catName="Library")
         {
             InitializeComponent();

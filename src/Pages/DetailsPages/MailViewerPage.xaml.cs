@@ -17,12 +17,10 @@ namespace Dorrano.Pages.DetailsPages
         InboxMails inboxmail;
         int message_id = -1, isdelete = 0;
         InboxMailPage mailPage;
-        int childnum;
         string locationflag;
         public MailViewerPage(string locationflag,int id,int isdelete = 0,InboxMailPage mailPage = null)
         {
             InitializeComponent();
-            this.childnum = childnum;
            this.mailPage = mailPage;
             this.locationflag = locationflag;
             if (isdelete ==3) { forword_layout.IsVisible = false;

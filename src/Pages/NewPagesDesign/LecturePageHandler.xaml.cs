@@ -68,8 +68,8 @@ namespace Dorrano.Pages.NewPagesDesign
 
 
 
-            TapGestureRecognizer SentItem_tap = new TapGestureRecognizer();
-            SentItem_tap.Tapped += async (e, i) =>
+            TapGestureRecognizer publicLectures_tap = new TapGestureRecognizer();
+            publicLectures_tap.Tapped += async (e, i) =>
             {
                 if (currentpage != 1)
                 {
@@ -84,7 +84,7 @@ namespace Dorrano.Pages.NewPagesDesign
 
             };
 
-            publec_layout.GestureRecognizers.Add(SentItem_tap);
+            publec_layout.GestureRecognizers.Add(publicLectures_tap);
         }
 
 

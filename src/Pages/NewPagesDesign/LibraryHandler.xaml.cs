@@ -60,7 +60,7 @@ namespace Dorrano.Pages.NewPagesDesign
             // and the remainder of 1 adds a third row. With no folders this stays 0 and no cells
             // are built.
             int rowsCount = Childs.Length / 3;
-            int imageData = 0;
+            int folderIndex = 0;
             if ((Childs.Length % 3) != 0)
             {
                 rowsCount++;
@@ -73,7 +73,7 @@ namespace Dorrano.Pages.NewPagesDesign
                 {
                     Image imageIcon = new Image
                     {
-                        Source = ImageSource.FromUri(new System.Uri(Childs[imageData].ImagePath)),
+                        Source = ImageSource.FromUri(new System.Uri(Childs[folderIndex].ImagePath)),
                         WidthRequest = 60,
                         HeightRequest = 60,
                         HorizontalOptions = LayoutOptions.Center,
@@ -86,36 +86,36 @@ namespace Dorrano.Pages.NewPagesDesign
                         LineBreakMode = LineBreakMode.WordWrap,
                         VerticalOptions = LayoutOptions.CenterAndExpand,
                         HorizontalOptions = LayoutOptions.Center,
-                        Text = Childs[imageData].Name,
+                        Text = Childs[folderIndex].Name,
                         TextColor = Color.Gray
                     };
 
                     TapGestureRecognizer iconclick = new TapGestureRecognizer();
                     iconclick.Tapped += Tap_Tapped;
 
-                    CustomStackLayout StackLayout = new CustomStackLayout
+                    CustomStackLayout cell = new CustomStackLayout
                     {
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                         VerticalOptions = LayoutOptions.FillAndExpand
                     };
 
-                    StackLayout.GestureRecognizers.Add(iconclick);
+                    cell.GestureRecognizers.Add(iconclick);
                     // The folder ID and name are stored on the cell itself so the shared Tapped
                     // handler can tell which folder was tapped.
-                    StackLayout.child_num = Childs[imageData].ID;
-                    StackLayout.foldername = Childs[imageData].Name;
-                    StackLayout.Children.Add(imageIcon);
-                    StackLayout.Children.Add(IconName);
-                    layout_grid.Children.Add(StackLayout, j, i);
+                    cell.child_num = Childs[folderIndex].ID;
+                    cell.foldername = Childs[folderIndex].Name;
+                    cell.Children.Add(imageIcon);
+                    cell.Children.Add(IconName);
+                    layout_grid.Children.Add(cell, j, i);
 
 
 
 
-                    imageData++;
+                    folderIndex++;
                     // Stops the inner loop once every folder has a cell, so the last row may be
                     // partly filled. With 7 folders the third row holds only one cell.
-                    if (imageData >= Childs.Length)
+                    if (folderIndex >= Childs.Length)
                     {
                         break;
                     }

@@ -50,8 +50,8 @@ namespace Dorrano.Pages.NewPagesDesign
                 IsPresented = false;
             };
             home_lyout.GestureRecognizers.Add(homeTapGR);
-            var fertelecTapGR = new TapGestureRecognizer();
-            fertelecTapGR.Tapped += async (e, i) =>
+            var referencesTapGR = new TapGestureRecognizer();
+            referencesTapGR.Tapped += async (e, i) =>
             {
                 selected_item = new NewMasterDetailsItemsClass(shadow_refrenc_img, refrence_image, refrence_text);
                 // The highlight is reapplied before the page check, so tapping the current entry
@@ -65,11 +65,11 @@ namespace Dorrano.Pages.NewPagesDesign
                 IsPresented = false;
 
             };
-            refrence_layout.GestureRecognizers.Add(fertelecTapGR);
+            refrence_layout.GestureRecognizers.Add(referencesTapGR);
 
 
-            var PlateformsTapGR = new TapGestureRecognizer();
-            PlateformsTapGR.Tapped += async (e, i) =>
+            var profileTapGR = new TapGestureRecognizer();
+            profileTapGR.Tapped += async (e, i) =>
             {
                 selected_item = new NewMasterDetailsItemsClass(shadow_profil_img, profile_image, profile_text);
                 await updateSelected(selected_item, "profileselected");
@@ -82,7 +82,7 @@ namespace Dorrano.Pages.NewPagesDesign
                 IsPresented = false;
 
             };
-            profile_layout.GestureRecognizers.Add(PlateformsTapGR);
+            profile_layout.GestureRecognizers.Add(profileTapGR);
 
 
             var AboutUsTapGR = new TapGestureRecognizer();
