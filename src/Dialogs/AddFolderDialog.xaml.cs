@@ -42,13 +42,13 @@ namespace Dorrano.Dialogs
                 // catch.
                 if (foldername.Length > 0)
                 {
-                    AddBookMarkNodeResponce rr = GetDataFromBackend.addFolder(parentid, foldername);
+                    AddBookMarkNodeResponce addResponce = GetDataFromBackend.addFolder(parentid, foldername);
                     // A failed call has already said so.
-                    if (rr == null)
+                    if (addResponce == null)
                         return;
                     // Any status other than "1" is reported as a duplicate name, whatever the
                     // backend's reason was.
-                    if (rr.status.Equals("1"))
+                    if (addResponce.status.Equals("1"))
                     {
 
                         if (Device.RuntimePlatform == "Android")

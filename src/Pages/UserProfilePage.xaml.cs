@@ -148,26 +148,26 @@ namespace Dorrano.Pages
         /// </summary>
         private async void Update_UserInformation(object sender, EventArgs e)
         {
-            bool okey2async2 = true;
+            bool isvalid = true;
 
             if (string.IsNullOrEmpty(Entry_firstname.Text) || string.IsNullOrWhiteSpace(Entry_firstname.Text))
             {
                 DependencyService.Get<InterfaceToast>().ShowMessage("Please Enter First Name");
-                okey2async2 = false;
+                isvalid = false;
             }
             else if (string.IsNullOrEmpty(Entry_lastname.Text) || string.IsNullOrWhiteSpace(Entry_lastname.Text))
             {
                 DependencyService.Get<InterfaceToast>().ShowMessage("Please Enter Last Name");
-                okey2async2 = false;
+                isvalid = false;
             }
             else if (!IsValidEmail(Entry_email.Text.ToString()))
             {
                 DependencyService.Get<InterfaceToast>().ShowMessage("Please Enter Valid Email");
                 // Clears the e-mail field, which fires ontextchanged again.
                 Entry_email.Text = "";
-                okey2async2 = false;
+                isvalid = false;
             }
-            else if (!switch_password.IsToggled && okey2async2)
+            else if (!switch_password.IsToggled && isvalid)
             {
                 NameValueCollection nvc = new NameValueCollection();
                 nvc.Add("firstname", Entry_firstname.Text.ToString());
@@ -191,7 +191,7 @@ namespace Dorrano.Pages
                     }
                 }
             }
-            else if (switch_password.IsToggled && okey2async2)
+            else if (switch_password.IsToggled && isvalid)
             {
                 if (string.IsNullOrEmpty(Entry_currentpassword.Text))
                 {
@@ -320,12 +320,7 @@ namespace Dorrano.Pages
                 return;
             file = taken;
             // The factory reopens the file stream each time the image source is loaded.
-            user_image.Source = ImageSource.FromStream(() =>
-            {
-                var stream = file.GetStream();
-
-                return stream;
-            });
+            user_image.Source = ImageSource.FromStream(() => file.GetStream());
         }
         private async void choosefromgallery_to_change()
         {
@@ -343,12 +338,7 @@ namespace Dorrano.Pages
             if (picked == null)
                 return;
             file = picked;
-            user_image.Source = ImageSource.FromStream(() =>
-            {
-                var stream = file.GetStream();
-
-                return stream;
-            });
+            user_image.Source = ImageSource.FromStream(() => file.GetStream());
         }
 
         /// <summary>

@@ -174,8 +174,8 @@ namespace Dorrano.Pages.DetailsPages
         {
             // Children[1] is taken as the layout whose first child is the hidden sessionid label,
             // so the cell's child order must stay as it is.
-            StackLayout image = sender as StackLayout;
-            StackLayout parents = image.Children[1] as StackLayout;
+            StackLayout cell = sender as StackLayout;
+            StackLayout parents = cell.Children[1] as StackLayout;
             Label ids = parents.Children[0] as Label;
 
             for (int i = 0; i < lectureResults.Length; i++)

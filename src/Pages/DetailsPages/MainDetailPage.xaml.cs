@@ -113,11 +113,11 @@ namespace Dorrano.Pages.DetailsPages
                     currentpage = 2;
                     this.title_label.Text = "Bookmarks";
                     await updateSelected(current_selected_item, "Bookmarksselected");
-                    View messageContent = new NewBookmarksPAge(masterPage).Content;
-                    messageContent.HorizontalOptions = LayoutOptions.FillAndExpand;
-                    messageContent.VerticalOptions = LayoutOptions.FillAndExpand;
+                    View bookmarkContent = new NewBookmarksPAge(masterPage).Content;
+                    bookmarkContent.HorizontalOptions = LayoutOptions.FillAndExpand;
+                    bookmarkContent.VerticalOptions = LayoutOptions.FillAndExpand;
                     this.main_stackLayout.Children.Clear();
-                    this.main_stackLayout.Children.Add(messageContent);
+                    this.main_stackLayout.Children.Add(bookmarkContent);
                 }
             };
             this.bookmark_layout.GestureRecognizers.Add(bookmark_tap);
@@ -131,11 +131,11 @@ namespace Dorrano.Pages.DetailsPages
                     this.title_label.Text = "Lectures";
                     currentpage = 3;
                     await updateSelected(current_selected_item, "Lecturesselected");
-                    View messageContent = new LecturePageHandler(masterPage).Content;
-                    messageContent.HorizontalOptions = LayoutOptions.FillAndExpand;
-                    messageContent.VerticalOptions = LayoutOptions.FillAndExpand;
+                    View lectureContent = new LecturePageHandler(masterPage).Content;
+                    lectureContent.HorizontalOptions = LayoutOptions.FillAndExpand;
+                    lectureContent.VerticalOptions = LayoutOptions.FillAndExpand;
                     this.main_stackLayout.Children.Clear();
-                    this.main_stackLayout.Children.Add(messageContent);
+                    this.main_stackLayout.Children.Add(lectureContent);
                 }
             };
             this.lecture_layout.GestureRecognizers.Add(lecture_tap);

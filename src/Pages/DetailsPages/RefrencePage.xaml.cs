@@ -17,7 +17,7 @@ namespace Dorrano.Pages.DetailsPages
     {
         private NewMasterDetailsPage master;
         private string title = "";
-        private int reminder = 10;
+        private int page_size = 10;
         private int page_num = 1;
 
         private string catId = "-1";
@@ -153,15 +153,15 @@ namespace Dorrano.Pages.DetailsPages
                     // request returns nothing. So each later appearance of the last row asks for
                     // the page after that.
                     page_num++;
-                    // reminder is the page size. For example, with 10 per page, page_num 3 asks
+                    // For example, with 10 per page, page_num 3 asks
                     // for rows 21 to 30 of the same filtered result.
-                    var Searches_reminder = GetDataFromBackend.getreferenceSearch(catId, speid, provid, title, page_num.ToString(), reminder.ToString());
+                    var next_page = GetDataFromBackend.getreferenceSearch(catId, speid, provid, title, page_num.ToString(), page_size.ToString());
 
-                    if (Searches_reminder.Count() > 0)
+                    if (next_page.Count() > 0)
                     {
-                        for (int i = 0; i < Searches_reminder.Length; i++)
+                        for (int i = 0; i < next_page.Length; i++)
                         {
-                            resultsearch.Add(Searches_reminder[i]);
+                            resultsearch.Add(next_page[i]);
                         }
 
                         // The collection is the same instance already bound to the list. Added
@@ -387,7 +387,7 @@ namespace Dorrano.Pages.DetailsPages
 
             // referenceSearches holds only page 1. Rows added by scrolling exist only in
             // resultsearch, so an id lookup against referenceSearches covers just the first page.
-            referenceSearches = GetDataFromBackend.getreferenceSearch(catId, speid, provid, title, "1", reminder.ToString());
+            referenceSearches = GetDataFromBackend.getreferenceSearch(catId, speid, provid, title, "1", page_size.ToString());
             resultsearch = new ObservableCollection<referenceSearch>();
 
             // An empty first page hides the list and shows the no-result label. Later empty pages

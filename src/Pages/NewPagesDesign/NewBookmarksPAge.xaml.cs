@@ -18,7 +18,7 @@ namespace Dorrano.Pages.NewPagesDesign
 		Folder[] folders;
 		Study[] studies;
 		Command command;
-		Boolean iscopyorcut = false,copy0rcut=false, isthereactionOpen;
+		Boolean iscopyorcut = false,iscut=false, isthereactionOpen;
 		CustomStackBookMark selectedfileTocopyorcut;
 		NewMasterDetailsPage mainDetailPage;
 
@@ -45,15 +45,15 @@ namespace Dorrano.Pages.NewPagesDesign
 			{
 				if (iscopyorcut)
 				{
-					if (copy0rcut)
+					if (iscut)
 					{
 
 						bool status = await mainDetailPage.DisplayAlert("Move to 'Main Folder'", "Do you want to move file here ?", "Ok", "No");
 						if (status)
 						{
-							AllBookMarks test = GetDataFromBackend.GetBookmarks("-1");
-							folders = test.Folders;
-							studies = test.Studys;
+							AllBookMarks bookMarks = GetDataFromBackend.GetBookmarks("-1");
+							folders = bookMarks.Folders;
+							studies = bookMarks.Studys;
 							int isexist = 0;
 							for (int i = 0; i < folders.Length; i++)
 							{
@@ -68,13 +68,13 @@ namespace Dorrano.Pages.NewPagesDesign
 								bool status1 = await this.DisplayAlert("This will be replaced", "Are you sure?", "OK", "Cancel");
 								if (status1)
 								{
-									string testresponce = GetDataFromBackend.cutNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
+									GetDataFromBackend.cutNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
 									getItemsData();
 								}
 							}
 							else
 							{
-								string testresponce = GetDataFromBackend.cutNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
+								GetDataFromBackend.cutNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
 								getItemsData();
 							}
 							iscopyorcut = false;
@@ -87,7 +87,7 @@ namespace Dorrano.Pages.NewPagesDesign
 
 						if (status)
 						{
-							String testresponce = GetDataFromBackend.copyNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString());
+							GetDataFromBackend.copyNodeBookmark("-1", selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString());
 							getItemsData();
 							iscopyorcut = false;
 							selectedfileTocopyorcut = null;
@@ -482,7 +482,7 @@ namespace Dorrano.Pages.NewPagesDesign
 				TapGestureRecognizer tapgesturecopy = new TapGestureRecognizer();
 				tapgesturecopy.Tapped += (on, ex) =>
 				{
-					copy0rcut = false;
+					iscut = false;
 					DependencyService.Get<InterfaceToast>().ShowMessage("Select a folder to copy to ");
 					StackLayout x = (StackLayout)customStackframe.Parent;
 					x.Children.Remove(x.Children[0]);
@@ -504,7 +504,7 @@ namespace Dorrano.Pages.NewPagesDesign
 				TapGestureRecognizer tapgesturecut = new TapGestureRecognizer();
 				tapgesturecut.Tapped += (on, ex) =>
 				{
-					copy0rcut = true;
+					iscut = true;
 					DependencyService.Get<InterfaceToast>().ShowMessage("Select a folder to move to ");
 					StackLayout x = (StackLayout)customStackframe.Parent;
 					x.Children.Remove(x.Children[0]);
@@ -664,7 +664,7 @@ namespace Dorrano.Pages.NewPagesDesign
 						TapGestureRecognizer tapgesturecopy = new TapGestureRecognizer();
 						tapgesturecopy.Tapped += (x, ex) =>
 						{
-							copy0rcut = false;
+							iscut = false;
 							iscopyorcut = true;
 							DependencyService.Get<InterfaceToast>().ShowMessage("Select a folder to copy to ");
 							CustomStackBookMark frame4 = (CustomStackBookMark)customStacklayout.Parent;
@@ -687,7 +687,7 @@ namespace Dorrano.Pages.NewPagesDesign
 						TapGestureRecognizer tapgesturecut = new TapGestureRecognizer();
 						tapgesturecut.Tapped += (wi, er) =>
 						{
-							copy0rcut = true;
+							iscut = true;
 							iscopyorcut = true;
 							DependencyService.Get<InterfaceToast>().ShowMessage("Select a folder to move to ");
 							CustomStackBookMark frame5 = (CustomStackBookMark)customStacklayout.Parent;
@@ -772,7 +772,7 @@ namespace Dorrano.Pages.NewPagesDesign
 					}
 					else if (iscopyorcut)
 					{
-						if (copy0rcut == false)
+						if (iscut == false)
 						{
 							bool status = await mainDetailPage.DisplayAlert("Copy to '" + customStacklayout.foldername + "'", "Do you want to copy file here ?", "Ok", "No");
 
@@ -812,9 +812,9 @@ namespace Dorrano.Pages.NewPagesDesign
 							{
 								if (customStacklayout != selectedfileTocopyorcut)
 								{
-									AllBookMarks test = GetDataFromBackend.GetBookmarks(customStacklayout.objectid.ToString());
-									folders = test.Folders;
-									studies = test.Studys;
+									AllBookMarks bookMarks = GetDataFromBackend.GetBookmarks(customStacklayout.objectid.ToString());
+									folders = bookMarks.Folders;
+									studies = bookMarks.Studys;
 									int isexist = 0;
 									for (int i = 0; i < folders.Length; i++)
 									{
@@ -829,13 +829,13 @@ namespace Dorrano.Pages.NewPagesDesign
 										bool status1 = await this.DisplayAlert("This will be replaced", "Are you sure?", "OK", "Cancel");
 										if (status1)
 										{
-											String testresponce = GetDataFromBackend.cutNodeBookmark(customStacklayout.objectid.ToString(), selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
+											GetDataFromBackend.cutNodeBookmark(customStacklayout.objectid.ToString(), selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
 											getItemsData();
 										}
 									}
 									else
 									{
-										String testresponce = GetDataFromBackend.cutNodeBookmark(customStacklayout.objectid.ToString(), selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
+										GetDataFromBackend.cutNodeBookmark(customStacklayout.objectid.ToString(), selectedfileTocopyorcut.objectid.ToString(), selectedfileTocopyorcut.isfolder.ToString(), isexist.ToString());
 										getItemsData();
 									}
 									iscopyorcut = false;
