@@ -15,27 +15,27 @@ namespace Dorrano.Dialogs
     public partial class chooseoptionDialog : Rg.Plugins.Popup.Pages.PopupPage
     {
 
-        Dorrano.Pages.DetailsPages.LecturesPage lecturespage;
-        Dorrano.ApiResponceClasses.LectureResults lecture;
-        Dorrano.Pages.DetailsPages.RefrencePage refrencePage;
-        Dorrano.ApiResponceClasses.referenceSearch reference;
-        Dorrano.ApiResponceClasses.Events selected_event;
+        LecturesPage lecturespage;
+        LectureResults lecture;
+        RefrencePage refrencePage;
+        referenceSearch reference;
+        Events selected_event;
         /// <summary>
         /// Exactly one of the two pages is expected. Every action checks only lecturespage, so a
         /// null lecturespage sends the action to refrencePage, which must then be non-null.
         /// </summary>
         public chooseoptionDialog(
-            Dorrano.Pages.DetailsPages.LecturesPage lecturespage = null,
-            Dorrano.ApiResponceClasses.LectureResults selected_item = null,
-            Dorrano.Pages.DetailsPages.RefrencePage refrencePage = null,
-            Dorrano.ApiResponceClasses.referenceSearch reference=null)
+            LecturesPage lecturespage = null,
+            LectureResults selected_item = null,
+            RefrencePage refrencePage = null,
+            referenceSearch reference=null)
         {
             InitializeComponent();
 
-            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 // we are on a iOS device
-                string val = Xamarin.Forms.DependencyService.Get<IosDisplayDetails>().displayDetails();
+                string val = DependencyService.Get<IosDisplayDetails>().displayDetails();
                 // The check is case-sensitive and matches only the exact string "ipad". Any other
                 // value keeps the margin of 40 from the XAML.
                 if (val.Equals("ipad"))
@@ -77,14 +77,14 @@ namespace Dorrano.Dialogs
             events_list.IsVisible = false;
             // The cast assumes the list source holds Events items, as set in
             // addtoevent_button_clicked. Any other item type throws here.
-            this.selected_event = (Dorrano.ApiResponceClasses.Events)e.Item;
+            this.selected_event = (Events)e.Item;
             this.selected_event_label.Text = selected_event.eventTitle;
         }
         private void addtoevent_button_clicked(object sender, EventArgs e)
         {
             // A null result leaves the option list showing. A non-null result switches the popup
             // to the event picker.
-            var list = Dorrano.Interfaces.GetDataFromBackend.GetEventsForReference();
+            var list = GetDataFromBackend.GetEventsForReference();
             if (list != null)
             {
                 this.events_list.ItemsSource = list;

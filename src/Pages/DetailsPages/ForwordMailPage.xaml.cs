@@ -27,7 +27,7 @@ namespace Dorrano.Pages.DetailsPages
         /// Builds the compose screen for one mode: isreply 1 is a reply to the mail's sender, 0
         /// forwards its subject and body, and 2 starts an empty new mail.
         /// </summary>
-        public ForwordMailPage(InboxMails id, int isreply = 0)
+        public ForwordMailPage(InboxMails mail, int isreply = 0)
         {
             InitializeComponent();
             // Loads users and groups first, because the reply branch below looks up the sender's
@@ -56,17 +56,17 @@ namespace Dorrano.Pages.DetailsPages
             if (isreply == 1)
             {
                 //It is for Reply
-                Dorrano.Data.SharedPrefrencePackage.SharedPrefrenses.SetusersselectedItems(id.from);
+                SharedPrefrenses.SetusersselectedItems(mail.from);
                 this.title_label.Text = "Reply";
                 this.subject_label.Text = "Subject :";
-                this.txtsubject.Text = "[Re]  "+id.subject;
+                this.txtsubject.Text = "[Re]  "+mail.subject;
 
                 String useridofmail = "";
                 // There is no break, so if several contacts share the sender's name, the last
                 // match wins. With no match the id stays empty and the entry added is just "/u,".
                 for (int u = 0; u < users.Length; u++)
                 {
-                    if (users[u].ContactName.Equals(id.from))
+                    if (users[u].ContactName.Equals(mail.from))
                     {
                         useridofmail = users[u].UserId;
                     }
@@ -99,7 +99,7 @@ namespace Dorrano.Pages.DetailsPages
                     Orientation = StackOrientation.Horizontal,
                     Margin = new Thickness { Left = 5, Right = 5, Top = 5, Bottom = 5 }
                 };
-                Label username_label = new Label { Text = id.from };
+                Label username_label = new Label { Text = mail.from };
                 // This hidden id label has to stay as Children[0], because Remov_item_Tapped reads
                 // it to find which entry to remove.
                 Label userid_label = new Label { Text = useridofmail + "/u", IsVisible = false };
@@ -113,15 +113,15 @@ namespace Dorrano.Pages.DetailsPages
             {
                 //It is for Forword
                 this.title_label.Text = "Forward ";
-                this.txtsubject.Text = DependencyService.Get<InterfaceToast>().gettextfromhtml(id.subject);
+                this.txtsubject.Text = DependencyService.Get<InterfaceToast>().gettextfromhtml(mail.subject);
                 if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
                 {
-                    this.txtbody.Html = id.Body;
+                    this.txtbody.Html = mail.Body;
                 }
                 else
                 {
-                    this.txtbody.Text = DependencyService.Get<InterfaceToast>().gettextfromhtml(id.Body);
-                    this.txtbody.Html = id.Body;
+                    this.txtbody.Text = DependencyService.Get<InterfaceToast>().gettextfromhtml(mail.Body);
+                    this.txtbody.Html = mail.Body;
                 }
             }
             else if (isreply == 2)
@@ -149,10 +149,6 @@ namespace Dorrano.Pages.DetailsPages
                     {
                         this.txtbody.Html = message.HTML;
                     }
-                    else
-                    {
-                        this.txtbody.Html = this.txtbody.Html;
-                    }
                 }
                 else {
                     TEditorResponse message = await CrossTEditor.Current.ShowTEditor(this.txtbody.Html, null);
@@ -166,7 +162,6 @@ namespace Dorrano.Pages.DetailsPages
                         else
                         {
                             this.txtbody.Text = DependencyService.Get<InterfaceToast>().gettextfromhtml(this.txtbody.Html);
-                            this.txtbody.Html = this.txtbody.Html;
                         }
                     }
                     catch (Exception)
@@ -199,10 +194,10 @@ namespace Dorrano.Pages.DetailsPages
                     return;
                 // The display name and the dictionary key are the last path segment, for example
                 // "docs\a.pdf" becomes "a.pdf".
-                string[] array_ = filedata.FileName.Split(new char[] { '/', '\\' });
+                string[] path_parts = filedata.FileName.Split(new char[] { '/', '\\' });
                 // A path already in the comma-terminated list, or a file of an attached file's
                 // name, is not added again.
-                if (("," + pathes).Contains("," + filedata.FilePath + ",") || allfiles.ContainsKey(array_[array_.Length - 1]))
+                if (("," + pathes).Contains("," + filedata.FilePath + ",") || allfiles.ContainsKey(path_parts[path_parts.Length - 1]))
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("The file is already added");
                     return;
@@ -211,9 +206,9 @@ namespace Dorrano.Pages.DetailsPages
                 Label file_name = new Label()
                 {
                     TextColor = Color.Gray,
-                    Text = array_[array_.Length - 1]
+                    Text = path_parts[path_parts.Length - 1]
                 };
-                allfiles.Add(array_[array_.Length - 1], filedata.FilePath);
+                allfiles.Add(path_parts[path_parts.Length - 1], filedata.FilePath);
                 Image close_icon = new Image
                 {
                     Margin = new Thickness { Left = 3 },
@@ -260,10 +255,10 @@ namespace Dorrano.Pages.DetailsPages
             var in_layout = clicked_icon.Parent as StackLayout;
             Label filename_label = (Label)in_layout.Children[0];
             // Single throws unless exactly one key matches the name.
-            string id = allfiles.Single(s => s.Key.Equals(filename_label.Text.ToString())).Value;
+            string path = allfiles.Single(s => s.Key.Equals(filename_label.Text.ToString())).Value;
             // Takes the path out of the list together with its trailing comma, so the list stays
             // comma-terminated.
-            pathes = pathes.Replace(id + ",", "");
+            pathes = pathes.Replace(path + ",", "");
             allfiles.Remove(filename_label.Text);
             Frame file_frame = (Frame)in_layout.Parent;
             this.attachedfiles_layout.Children.Remove(file_frame);
@@ -274,13 +269,13 @@ namespace Dorrano.Pages.DetailsPages
         public void getItemsData()
         {
             // users
-            GetUsersResponce responce_users = Dorrano.Interfaces.GetDataFromBackend.GetUsers();
+            GetUsersResponce responce_users = GetDataFromBackend.GetUsers();
             if (responce_users.status.Equals("1"))
             {
                 users = responce_users.data;
             }
             //groups
-            GetGroupsResponce responce_groups = Dorrano.Interfaces.GetDataFromBackend.GetUserGroups();
+            GetGroupsResponce responce_groups = GetDataFromBackend.GetUserGroups();
             if (responce_groups.status.Equals("1"))
             {
                 groups = responce_groups.data;
@@ -304,16 +299,15 @@ namespace Dorrano.Pages.DetailsPages
         /// </summary>
         private async void sendemail_click(object sender, EventArgs e)
         {
-            String usernames = sendtousers;
-            String messages;
+            String body;
             try
             {
                 // A null body is sent as an empty string.
-                messages = this.txtbody.Html.ToString();
+                body = this.txtbody.Html.ToString();
             }
             catch
             {
-                messages = "";
+                body = "";
             }
             // Groups alone also count, since they are stored in sendtousers too.
             if (sendtousers != null && !sendtousers.Equals(""))
@@ -322,25 +316,25 @@ namespace Dorrano.Pages.DetailsPages
                 String groups = "";
                 // For example, "12/u,7/g," gives users "12," and groups "7,". The empty piece
                 // after the last comma is skipped.
-                string[] useRS = sendtousers.Split(',');
-                for (int i = 0; i < useRS.Length; i++)
+                string[] recipients = sendtousers.Split(',');
+                for (int i = 0; i < recipients.Length; i++)
                 {
-                    if (!useRS[i].Equals(""))
+                    if (!recipients[i].Equals(""))
                     {
-                        string[] id = useRS[i].Split('/');
+                        string[] recipient = recipients[i].Split('/');
                         // Anything after '/' other than "u" is treated as a group.
-                        if (id[1].Equals("u"))
+                        if (recipient[1].Equals("u"))
                         {
-                            users = users + "" + id[0] + ",";
+                            users = users + "" + recipient[0] + ",";
                         }
                         else
                         {
-                            groups = groups + "" + id[0] + ",";
+                            groups = groups + "" + recipient[0] + ",";
                         }
                     }
                 }
                 // An empty subject is sent as an empty string.
-                await Dorrano.Interfaces.GetDataFromBackend.sendMail(users, groups, this.txtsubject.Text ?? "", messages, pathes);
+                await GetDataFromBackend.sendMail(users, groups, this.txtsubject.Text ?? "", body, pathes);
             }
             else
             {

@@ -178,7 +178,7 @@ namespace Dorrano.Pages.DetailsPages
             else {
                 // Replaces the master's detail page instead of popping navigation, since this page
                 // has no navigation bar.
-                this.master.Detail = new Pages.DetailsPages.MainDetailPage(null);
+                this.master.Detail = new MainDetailPage(null);
             
 
             }
