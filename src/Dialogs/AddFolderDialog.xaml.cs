@@ -20,8 +20,8 @@ namespace Dorrano.Dialogs
             // whole screen.
             if (Device.RuntimePlatform == "iOS")
             {
-                var dt = DependencyService.Get<IosDisplayDetails>().displayDetails();
-                if (dt.Equals("ipad"))
+                var displayDetails = DependencyService.Get<IosDisplayDetails>().displayDetails();
+                if (displayDetails.Equals("ipad"))
                 {
                     main_frame.Margin = new Thickness { Left = 150, Top = 20, Right = 150, Bottom = 20 };
                 }

@@ -39,8 +39,8 @@ namespace Dorrano.Dialogs
             {
                 // On iPad the popup gets wider side margins so it is not stretched across the
                 // screen.
-                string status = DependencyService.Get<IosDisplayDetails>().displayDetails();
-                if (status.Equals("ipad"))
+                var displayDetails = DependencyService.Get<IosDisplayDetails>().displayDetails();
+                if (displayDetails.Equals("ipad"))
                 {
                     main_frame.Margin = new Thickness(150, 20, 150, 20);
                 }

@@ -1,16 +1,16 @@
 namespace Dorrano.Dialogs
 {
-    using global::System;
-    using global::System.IO;
-    using global::System.Collections.Generic;
-    using global::System.Text;
-    using global::System.Threading.Tasks;
-    using global::Xamarin.Forms.Xaml;
-    using global::Xamarin.Forms;
-    using global::Rg.Plugins.Popup.Animations;
-    using global::Rg.Plugins.Popup.Enums;
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class ShowAlertDialog : global::Rg.Plugins.Popup.Pages.PopupPage
+    using System;
+    using System.IO;
+    using System.Collections.Generic;
+    using System.Text;
+    using System.Threading.Tasks;
+    using Xamarin.Forms.Xaml;
+    using Xamarin.Forms;
+    using Rg.Plugins.Popup.Animations;
+    using Rg.Plugins.Popup.Enums;
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ShowAlertDialog : Rg.Plugins.Popup.Pages.PopupPage
     {
         public ShowAlertDialog (string message,Action okfunc, Action cancelfunc)
 		{			
@@ -19,9 +19,8 @@ namespace Dorrano.Dialogs
             //iPad fix
             if(Device.RuntimePlatform == "iOS")
             {
-                var myclient = DependencyService.Get<Interfaces.IosDisplayDetails>();
-                var layout = myclient.displayDetails();
-                if (layout.Equals("ipad"))
+                var displayDetails = DependencyService.Get<Interfaces.IosDisplayDetails>().displayDetails();
+                if (displayDetails.Equals("ipad"))
                 {
                     // Widens the side margins from the 40 set in XAML to 150 on iPad so the box
                     // isn't stretched across the screen.

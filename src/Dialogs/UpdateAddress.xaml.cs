@@ -20,20 +20,20 @@ namespace Dorrano.Dialogs
         AddressDataBaseController addressDataBaseController;
         ObservableCollection<AdressesConnection> adressesConnections;
         private int address_id;
-        private LoginPage addAddressPage;
+        private LoginPage loginPage;
         bool isnew = true;
         /// <summary>
         /// Opens in edit mode unless isnew is passed as true; the field initializer of true is
         /// always overwritten here. In edit mode address_id must match exactly one stored row.
         /// </summary>
-        public UpdateAddress( LoginPage addAddressPage, int address_id = -1,bool isnew = false)
+        public UpdateAddress( LoginPage loginPage, int address_id = -1,bool isnew = false)
         {
             InitializeComponent();
             // for ipad   
             if (Device.RuntimePlatform == "iOS")
             {
-                String type = DependencyService.Get<IosDisplayDetails>().displayDetails();
-                if (type.Equals("ipad"))
+                var displayDetails = DependencyService.Get<IosDisplayDetails>().displayDetails();
+                if (displayDetails.Equals("ipad"))
                 {
                     this.main_frame.Margin = new Thickness(150, 20, 150, 20);
 
@@ -44,7 +44,7 @@ namespace Dorrano.Dialogs
             addressDataBaseController = new AddressDataBaseController();
             adressesConnections = new ObservableCollection<AdressesConnection>();
             this.address_id = address_id;
-            this.addAddressPage = addAddressPage;
+            this.loginPage = loginPage;
             // The list is loaded once when the dialog opens; the uniqueness checks below compare
             // against this snapshot, not the database at save time.
             adressesConnections = addressDataBaseController.getAlladdress();
@@ -130,10 +130,10 @@ namespace Dorrano.Dialogs
                 // The second argument selects the save mode: 1 for an existing row with its id, 0
                 // for a new row built without an id.
                 addressDataBaseController.SaveAddress(new AdressesConnection(address_id, response_ip, response_name), 1);
-                AdressesConnection tem = SharedPrefrenses.getdefultaddress();
+                AdressesConnection defaultAddress = SharedPrefrenses.getdefultaddress();
                 // The stored default is rewritten only when it is the row just edited, so it keeps
                 // showing the new name and IP.
-                if (tem != null && tem.id == address_id)
+                if (defaultAddress != null && defaultAddress.id == address_id)
                 {
                     SharedPrefrenses.setDefultaddress(new AdressesConnection(address_id, response_ip, response_name));
                 }
@@ -149,7 +149,7 @@ namespace Dorrano.Dialogs
             }
 
             // The calling page is refreshed before the popup closes so it reflects the saved row.
-            addAddressPage.updatestate();
+            loginPage.updatestate();
             PopupNavigation.Instance.PopAllAsync(true);
         }
 
@@ -176,13 +176,13 @@ namespace Dorrano.Dialogs
 
             return true;
         }
-        private bool isuniqe_serveIP(string name)
+        private bool isuniqe_serveIP(string ip)
         {
             try
             {
                 for (int i = 0; i < adressesConnections.Count; i++)
                 {
-                    if (name.Equals(adressesConnections[i].address))
+                    if (ip.Equals(adressesConnections[i].address))
                     {
                         return false;
                     }

@@ -40,10 +40,10 @@ namespace Dorrano.Dialogs
             // An empty but non-null entry still goes through to the rename call.
             if (newname_entry.Text != null)
             {
-               String cond =  GetDataFromBackend.renameNodeBookMark(parentid, folderid, newname_entry.Text.ToString());
+               String renamed =  GetDataFromBackend.renameNodeBookMark(parentid, folderid, newname_entry.Text.ToString());
                 // Only a reply of "1" counts as success; any other reply leaves the popup open
                 // with no message.
-                if (cond.Equals("1"))
+                if (renamed.Equals("1"))
                 {
                     BookMarksPage.getItemsData();
                     // Pops every open popup, not just this one, after the bookmark list has been

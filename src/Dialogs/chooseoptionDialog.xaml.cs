@@ -35,10 +35,10 @@ namespace Dorrano.Dialogs
             if (Device.RuntimePlatform == Device.iOS)
             {
                 // we are on a iOS device
-                string val = DependencyService.Get<IosDisplayDetails>().displayDetails();
+                var displayDetails = DependencyService.Get<IosDisplayDetails>().displayDetails();
                 // The check is case-sensitive and matches only the exact string "ipad". Any other
                 // value keeps the margin of 40 from the XAML.
-                if (val.Equals("ipad"))
+                if (displayDetails.Equals("ipad"))
                 {
                     // On iPad the side margins go from 40 to 250, so the frame stays narrow on the
                     // wider screen, and top and bottom drop to 20.
