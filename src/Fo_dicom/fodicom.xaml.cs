@@ -34,17 +34,16 @@ namespace Dorrano.Fo_dicom
                 DicomFile dicomFile = DicomFile.Open(e._savedlocation);
                 var dicomImage = new DicomImage(dicomFile.Dataset);
                 // Only frame 0 is rendered; later frames of a multi-frame file are not shown.
-                var b = dicomImage.RenderImage(0).As<byte[]>() as byte[];
+                var pixels = dicomImage.RenderImage(0).As<byte[]>();
                 // A new stream over the rendered bytes is returned every time the image source is read.
                 ImageSource imageSource = ImageSource.FromStream(() =>
                 {
-                    return new System.IO.MemoryStream(b);
+                    return new System.IO.MemoryStream(pixels);
                 });
 
                 renderimage.Source = imageSource;
                 // Header details come from the opened file, not from the rendered image.
-                string text = dicomFile.WriteToString();
-                dicominfo.Text = text;
+                dicominfo.Text = dicomFile.WriteToString();
             }
 
         }

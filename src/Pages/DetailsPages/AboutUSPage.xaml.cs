@@ -14,8 +14,6 @@ namespace Dorrano.Pages.DetailsPages
         {
             InitializeComponent();
             this.master = master;
-            string aboutus = Data.SharedPrefrencePackage.SharedPrefrenses.Getaboutus();
-
             // The string converts implicitly to a URL source, so the stored value is loaded as an
             // address, not as HTML markup.
             aboutus_webview.Source = Data.SharedPrefrencePackage.SharedPrefrenses.Getaboutus();

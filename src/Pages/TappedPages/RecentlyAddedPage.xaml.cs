@@ -15,8 +15,8 @@ namespace Dorrano.Pages.TappedPages
     public partial class RecentlyAddedPage : ContentPage
     {
         Thread Getresnt;
-        MainDetailPage homePageHandler;
-        public RecentlyAddedPage(MainDetailPage homePageHandler)
+        MainDetailPage mainDetailPage;
+        public RecentlyAddedPage(MainDetailPage mainDetailPage)
         {
             InitializeComponent();
             Device.BeginInvokeOnMainThread(() =>
@@ -29,7 +29,7 @@ namespace Dorrano.Pages.TappedPages
                 }
             });
 
-            this.homePageHandler = homePageHandler;
+            this.mainDetailPage = mainDetailPage;
             if (Device.RuntimePlatform == Device.iOS)
             {
                 List_resentlyAdded.Margin = new Thickness { Top = 20 };
@@ -41,10 +41,10 @@ namespace Dorrano.Pages.TappedPages
         }
         public void getresent()
         {
-            var AllcaseIteme = GetDataFromBackend.GetAllcases();
-            if (AllcaseIteme != null)
+            var allcases = GetDataFromBackend.GetAllcases();
+            if (allcases != null)
             {
-                if (AllcaseIteme.Length == 0)
+                if (allcases.Length == 0)
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
@@ -55,22 +55,22 @@ namespace Dorrano.Pages.TappedPages
                 }
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    List_resentlyAdded.ItemsSource = AllcaseIteme;
+                    List_resentlyAdded.ItemsSource = allcases;
                 });
             }
         }
         private void List_resentlyAdded_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            Allcases oc = (Allcases)e.Item;
+            Allcases selectedcase = (Allcases)e.Item;
             WebView webView = new WebView
             {
-                Source = new Uri("http://" + SharedPrefrenses.getAddress() + "/dorraNo/Viewer.aspx?viewer=Classify&studyId=" + oc.objectID + "&pid=administrator")
+                Source = new Uri("http://" + SharedPrefrenses.getAddress() + "/dorraNo/Viewer.aspx?viewer=Classify&studyId=" + selectedcase.objectID + "&pid=administrator")
             };
             var tabPage = new ContentPage();
             tabPage.Content = webView;
             if (Device.RuntimePlatform == "Android")
                 NavigationPage.SetHasNavigationBar(tabPage, false);
-            homePageHandler.Navigation.PushAsync(tabPage);
+            mainDetailPage.Navigation.PushAsync(tabPage);
         }
     }
 }
