@@ -30,9 +30,6 @@ namespace Dorrano.Droid
             // width are changed.
             var params_master = new Android.Support.V4.Widget.DrawerLayout.LayoutParams(masterDetailContainer.LayoutParameters);
             params_master.Gravity = (int)(GravityFlags.Left );
-            int width = (int)(Resources.DisplayMetrics.WidthPixels / Resources.DisplayMetrics.Density);
-
-            double orientation = Xamarin.Forms.Application.Current.MainPage.Width;
             // LayoutParams width is in raw pixels, so the menu's physical width shrinks on denser
             // screens.
             params_master.Width = 500;

@@ -17,16 +17,14 @@ namespace Dorrano.Droid
         {
             // FromHtml turns markup into styled text, and ToString then drops the styling, leaving
             // only plain text.
-            var plainText = Android.Text.Html.FromHtml(text).ToString();
-            return plainText;
+            return Android.Text.Html.FromHtml(text).ToString();
         }
 
 
         public string gethtmlfromstring(string text)
         {
             // Escapes rather than formats: "a<b" becomes "a&lt;b".
-            string encodedString = System.Net.WebUtility.HtmlEncode(text);
-            return encodedString;
+            return System.Net.WebUtility.HtmlEncode(text);
         }
 
         public void ShowMessage(string message)

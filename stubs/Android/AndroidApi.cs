@@ -5,27 +5,11 @@ using System;
 using System.Net;
 using System.Text.RegularExpressions;
 using Android.Content;
-using Android.Content.Res;
 
 namespace Android.Content
 {
     public class Context
     {
-        public Resources Resources { get; } = new Resources();
-    }
-}
-
-namespace Android.Content.Res
-{
-    public class DisplayMetrics
-    {
-        public int WidthPixels { get; set; } = 1080;
-        public float Density { get; set; } = 2.625f;
-    }
-
-    public class Resources
-    {
-        public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
     }
 }
 
@@ -135,7 +119,6 @@ namespace Android.Views
         }
 
         public Context Context { get; }
-        public Resources Resources => Context.Resources;
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new ViewGroup.LayoutParams(-1, -1);
 
         public event EventHandler Click;

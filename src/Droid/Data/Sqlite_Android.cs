@@ -25,10 +25,7 @@ namespace Dorrano.Droid.Data
             var sqliteFilename = "TestDB.db3";
             string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal); // Documents folder
             string path = Path.Combine(documentsPath, sqliteFilename);
-            var connection = new SQLite.SQLiteConnection(path);
-
-
-            return connection;
+            return new SQLiteConnection(path);
         }
     }
 }
