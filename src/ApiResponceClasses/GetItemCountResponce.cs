@@ -1,6 +1,6 @@
 namespace Dorrano.ApiResponceClasses
 {
-    class GetITemCountResponce
+    class GetItemCountResponce
     {
         public string message { get; set; }
         public string status { get; set; }

@@ -4,14 +4,13 @@ namespace Dorrano.ApiResponceClasses
     {
         public string message { get; set; }
         public string status { get; set; }
-       public userData  data { get; set; }
+       public UserProfileData  data { get; set; }
     }
 
     /// <summary>
-    /// Differs from UserData in the login reply only by case. Both are valid C# type names in this
-    /// namespace.
+    /// The profile reply's user, a lighter form of the login reply's User.
     /// </summary>
-    public class userData
+    public class UserProfileData
     {
         public int userid { get; set; }
         public string username { get; set; }

@@ -151,10 +151,10 @@ namespace Dorrano.Interfaces
         public static string getItemCount(NameValueCollection nameValueCollection)
         {
             var resposne = sendRequest(nameValueCollection, "getcountmobile");
-            GetITemCountResponce getITemCount = JsonConvert.DeserializeAnonymousType(resposne.ToString(), new GetITemCountResponce());
-            if (getITemCount.status.Equals("1"))
+            GetItemCountResponce getItemCountResponce = JsonConvert.DeserializeAnonymousType(resposne.ToString(), new GetItemCountResponce());
+            if (getItemCountResponce.status.Equals("1"))
             {
-                return getITemCount.data.count;
+                return getItemCountResponce.data.count;
             }
             else
             {
@@ -176,7 +176,7 @@ namespace Dorrano.Interfaces
             }
         }
 
-        public static userData getuserdata(String userid)
+        public static UserProfileData getuserdata(String userid)
         {
             NameValueCollection value = new NameValueCollection();
             value.Add("userId", userid);

@@ -23,7 +23,7 @@ namespace Dorrano.Pages
     {
         LoginResponce responceupdate;
         NewMasterDetailsPage master;
-        userData userData;
+        UserProfileData userData;
         private MediaFile file;
         public UserProfilePage(NewMasterDetailsPage master)
         {
