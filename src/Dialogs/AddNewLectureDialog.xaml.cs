@@ -35,7 +35,7 @@ namespace Dorrano.Dialogs
             this.isupdate = isupdate;
             this.lecturespage = lecturespage;
 
-            if (Xamarin.Forms.Device.RuntimePlatform == Device.iOS)
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 // On iPad the popup gets wider side margins so it is not stretched across the
                 // screen.

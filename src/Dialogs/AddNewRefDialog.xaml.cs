@@ -33,7 +33,7 @@ namespace Dorrano.Dialogs
         {
             InitializeComponent();
             // On iPad, wide side margins keep the form from stretching across the screen.
-            if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == "iOS")
             {
                 var displayDetails = DependencyService.Get<IosDisplayDetails>().displayDetails();
                 if (displayDetails.Equals("ipad"))
@@ -51,7 +51,7 @@ namespace Dorrano.Dialogs
             closePopup.Tapped += (e, i) =>
             {
                 // Closes every open popup, not just this one.
-                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(true);
+                PopupNavigation.Instance.PopAllAsync(true);
             };
 
             closepop_imag.GestureRecognizers.Add(closePopup);
@@ -220,7 +220,7 @@ namespace Dorrano.Dialogs
             if (title.Equals(""))
             {
                 // Android shows a toast; other platforms fall back to an alert dialog.
-                if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == "Android")
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Please Enter Title");
                 }
@@ -236,7 +236,7 @@ namespace Dorrano.Dialogs
             // a null path is sent.
             if (fileData == null && isupdate == 0)
             {
-                if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == "Android")
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Please Choose File");
                 }
@@ -250,7 +250,7 @@ namespace Dorrano.Dialogs
             // Each picker needs a choice; they stay empty when the lists did not load.
             if (category_picker.SelectedIndex < 0 || specialty_picker.SelectedIndex < 0 || provider_picker.SelectedIndex < 0)
             {
-                if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == "Android")
                 {
                     DependencyService.Get<InterfaceToast>().ShowMessage("Please Choose Category, Specialty and Provider");
                 }

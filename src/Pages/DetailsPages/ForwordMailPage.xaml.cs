@@ -34,7 +34,7 @@ namespace Dorrano.Pages.DetailsPages
             // id in users.
             getItemsData();
             // The toolbar is taller on iOS than on Android.
-            if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == "Android")
             {
                 this.main_toolbar.HeightRequest = 50;
             }
@@ -87,7 +87,7 @@ namespace Dorrano.Pages.DetailsPages
                 close_icon.GestureRecognizers.Add(click_remov_item);
                 var label_frame = new Frame
                 {
-                    BorderColor = Xamarin.Forms.Color.LightGray,
+                    BorderColor = Color.LightGray,
                     Padding = 2,
                     CornerRadius = 20,
                     HorizontalOptions = LayoutOptions.Center,
@@ -114,7 +114,7 @@ namespace Dorrano.Pages.DetailsPages
                 //It is for Forword
                 this.title_label.Text = "Forward ";
                 this.txtsubject.Text = DependencyService.Get<InterfaceToast>().gettextfromhtml(mail.subject);
-                if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == "iOS")
                 {
                     this.txtbody.Html = mail.Body;
                 }
@@ -133,7 +133,7 @@ namespace Dorrano.Pages.DetailsPages
             message_tgr.Tapped += async (e, i) =>
             {
 
-                if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == "iOS")
                 {
                     if (this.txtbody.Html == null)
                     {
@@ -229,7 +229,7 @@ namespace Dorrano.Pages.DetailsPages
                 contusericon.Children.Add(close_icon);
                 var label_frame = new Frame
                 {
-                    BorderColor = Xamarin.Forms.Color.LightGray,
+                    BorderColor = Color.LightGray,
                     Padding = 2,
                     CornerRadius = 20,
                     HorizontalOptions = LayoutOptions.Center,
@@ -422,7 +422,7 @@ namespace Dorrano.Pages.DetailsPages
             close_icon.GestureRecognizers.Add(click_remov_item);
             var label_frame = new Frame
             {
-                BorderColor = Xamarin.Forms.Color.LightGray,
+                BorderColor = Color.LightGray,
                 Padding = 2,
                 CornerRadius = 20,
                 HorizontalOptions = LayoutOptions.Center,

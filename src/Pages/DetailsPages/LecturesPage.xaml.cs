@@ -88,7 +88,7 @@ namespace Dorrano.Pages.DetailsPages
         public void openclicked(LectureResults selected_item) {
 
 
-            if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == "Android")
             {
                 // Subscribe for a notification when download is completed
                 downloader.OnFileDownloaded -= Downloader_OnFileDownloaded;
