@@ -396,17 +396,6 @@ namespace Dorrano.Pages.DetailsPages
             master.Navigation.PushAsync(new LibrarySearchPage("Pathology", AllCriterias.subcategorylst, null, null, null));
         }
 
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            var selectedsubsategory = SharedPrefrenses.getubcategoryselectedItemsID();
-
-            bool isselectedsubsategory  = selectedsubsategory.Equals("");
-            var selectedmodality = SharedPrefrenses.getmodailityselectedItemsID();
-
-            bool isselectedmodality = selectedmodality.Equals("");
-        }
-
         private void PediatricCheckbox_CheckedChanged(object sender, EventArgs e)
         {
             var check_box = (Checkbox)sender;
