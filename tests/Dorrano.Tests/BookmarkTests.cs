@@ -5,7 +5,7 @@ namespace Dorrano.Tests
     public class BookmarkTests : BackendFixture
     {
         [Fact]
-        public void J9_folders_open_are_added_renamed_copied_moved_deleted_and_studies_open()
+        public void Folders_open_are_added_renamed_copied_moved_deleted_and_studies_open()
         {
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap Bookmarks");

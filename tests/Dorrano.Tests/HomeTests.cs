@@ -10,7 +10,7 @@ namespace Dorrano.Tests
     public class HomeTests : BackendFixture
     {
         [Fact]
-        public void J5_the_side_menu_opens_each_detail_page_and_the_android_parts_run()
+        public void The_side_menu_opens_each_detail_page_and_the_android_parts_run()
         {
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             Assert.Equal(Android.Graphics.Color.ParseColor("#D3D3D3").ToString(), app.Phone.Activity.Window.StatusBarColor.ToString());
@@ -31,7 +31,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J6_the_licence_is_asked_once_and_a_recent_case_opens_its_viewer()
+        public void The_licence_is_asked_once_and_a_recent_case_opens_its_viewer()
         {
             var app = new PhoneSession().WithServer();
             app.Do("type usernameEntry newbie", "type PasswordEntry newbie123", "tap rememberme_image", "tap LoginButton");
@@ -47,7 +47,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J6_cancelling_the_licence_clears_the_login_and_closes_the_app()
+        public void Cancelling_the_licence_clears_the_login_and_closes_the_app()
         {
             var app = new PhoneSession().WithServer();
             app.Do("type usernameEntry newbie", "type PasswordEntry newbie123", "tap rememberme_image", "tap LoginButton");

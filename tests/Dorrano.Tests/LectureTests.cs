@@ -6,7 +6,7 @@ namespace Dorrano.Tests
     public class LectureTests : BackendFixture
     {
         [Fact]
-        public void J10_my_lectures_are_added_opened_edited_and_deleted_and_public_ones_searched()
+        public void My_lectures_are_added_opened_edited_and_deleted_and_public_ones_searched()
         {
             var slides = PhoneSession.MakeFile("slides.ppt", "lecture slides");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");

@@ -5,7 +5,7 @@ namespace Dorrano.Tests
     public class LibraryTests : BackendFixture
     {
         [Fact]
-        public void J8_a_category_searches_the_cases_by_the_criteria_sent()
+        public void A_category_searches_the_cases_by_the_criteria_sent()
         {
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap Library");

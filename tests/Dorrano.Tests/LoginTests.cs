@@ -5,7 +5,7 @@ namespace Dorrano.Tests
     public class LoginTests : BackendFixture
     {
         [Fact]
-        public void J4_login_checks_its_fields_and_remember_me_skips_it_at_the_next_start()
+        public void Login_checks_its_fields_and_remember_me_skips_it_at_the_next_start()
         {
             var app = new PhoneSession().WithServer();
             app.Do("tap LoginButton");
@@ -21,7 +21,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J4_no_server_listening_alerts_and_opens_the_servers_tab()
+        public void No_server_listening_alerts_and_opens_the_servers_tab()
         {
             var app = new PhoneSession().WithServer("127.0.0.3");
             app.Do("type usernameEntry doctor", "type PasswordEntry doctor123", "tap LoginButton");
@@ -31,7 +31,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J13_about_us_shows_the_about_url_of_the_login_reply()
+        public void About_us_shows_the_about_url_of_the_login_reply()
         {
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap open_master", "tap About Us");
@@ -39,7 +39,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J14_logout_asks_and_the_next_start_opens_the_login_page()
+        public void Logout_asks_and_the_next_start_opens_the_login_page()
         {
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123", rememberMe: true);
             app.Do("tap open_master", "tap Logout");

@@ -6,7 +6,7 @@ namespace Dorrano.Tests
     public class MessageTests : BackendFixture
     {
         [Fact]
-        public void J7_folders_list_their_mails_which_open_download_reply_forward_and_delete()
+        public void Folders_list_their_mails_which_open_download_reply_forward_and_delete()
         {
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");
             app.Do("tap Messages");
@@ -39,7 +39,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J7_a_new_mail_goes_to_the_users_and_groups_typed_with_its_body_and_file()
+        public void A_new_mail_goes_to_the_users_and_groups_typed_with_its_body_and_file()
         {
             var file = PhoneSession.MakeFile("notes.txt", "my notes");
             var sameName = PhoneSession.MakeFile("notes.txt", "other notes");

@@ -6,7 +6,7 @@ namespace Dorrano.Tests
     public class ProfileTests : BackendFixture
     {
         [Fact]
-        public void J12_profile_changes_names_email_password_and_picture()
+        public void Profile_changes_names_email_password_and_picture()
         {
             var picture = PhoneSession.MakeFile("me.png", "picture bytes");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");

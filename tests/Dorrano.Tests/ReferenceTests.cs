@@ -6,7 +6,7 @@ namespace Dorrano.Tests
     public class ReferenceTests : BackendFixture
     {
         [Fact]
-        public void J11_references_page_search_add_edit_delete_and_open()
+        public void References_page_search_add_edit_delete_and_open()
         {
             var paper = PhoneSession.MakeFile("paper.pdf", "a paper");
             var app = new PhoneSession().WithServer().LogIn("doctor", "doctor123");

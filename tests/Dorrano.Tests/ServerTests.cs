@@ -11,7 +11,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J1_start_asks_for_a_default_server_and_keeps_the_servers()
+        public void Start_asks_for_a_default_server_and_keeps_the_servers()
         {
             var app = new PhoneSession();
             app.WaitFor("No default server, Please select one");
@@ -25,7 +25,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J2_servers_are_added_edited_deleted_and_checked()
+        public void Servers_are_added_edited_deleted_and_checked()
         {
             var app = new PhoneSession();
             app.Do("tap OK");
@@ -47,7 +47,7 @@ namespace Dorrano.Tests
         }
 
         [Fact]
-        public void J3_a_tapped_server_is_used_and_a_long_press_makes_it_the_default()
+        public void A_tapped_server_is_used_and_a_long_press_makes_it_the_default()
         {
             var app = new PhoneSession();
             app.Do("tap OK");
