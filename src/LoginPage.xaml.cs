@@ -21,7 +21,7 @@ namespace Dorrano
     {
         Thread LoginTHread;
         string username = "", password = "" ;
-        bool rememberme = false,issignup_display= true;
+        bool rememberme = false;
         AddressDataBaseController addressDataBaseController;
         System.Collections.ObjectModel.ObservableCollection<AdressesConnection> adressesConnections;
         string temp_address_id = "", temp_address = "";

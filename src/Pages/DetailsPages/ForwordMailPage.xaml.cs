@@ -22,7 +22,6 @@ namespace Dorrano.Pages.DetailsPages
         private Dictionary<string, string> allfiles;
         private String pathes = "";
         private String sendtousers = "";
-        private String sendtogroups = "";
         /// <summary>
         /// Builds the compose screen for one mode: isreply 1 is a reply to the mail's sender, 0
         /// forwards its subject and body, and 2 starts an empty new mail.

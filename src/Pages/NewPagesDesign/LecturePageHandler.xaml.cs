@@ -13,11 +13,6 @@ namespace Dorrano.Pages.NewPagesDesign
         NewMasterDetailsItemsClass selected_item;
         NewMasterDetailsItemsClass last_selected_item;
 
-        string sentcount;
-        string inboxcount;
-        string deletedcount;
-
-
         int currentpage;
         /// <summary>
         /// Scale of the selected tab's label; unselected labels return to 1.

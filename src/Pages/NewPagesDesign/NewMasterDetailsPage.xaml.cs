@@ -15,8 +15,6 @@ namespace Dorrano.Pages.NewPagesDesign
         NewMasterDetailsItemsClass selected_item;
         NewMasterDetailsItemsClass last_selected_item;
         string selected_color = "#098A7F";
-        int trans_x = 200;
-        uint diur_time = 100;
         ContentPage content_pageDetail;
         /// <summary>
         /// Which Detail page is showing: 0 home, 1 references, 2 profile, 3 about. It prevents
